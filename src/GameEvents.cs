@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Тип обработчика события
+/// </summary>
+public delegate void GameActionHandler(object source, GameActionArgs e);

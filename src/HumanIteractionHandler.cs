@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Тип обработчика события взаимодействия с человеком
+/// </summary>
+public delegate void HumanIteractionHandler(object source, HumanIteractionArgs e);
