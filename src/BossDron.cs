@@ -38,7 +38,8 @@ public class BossDron : CreatureBase
 
     /// <summary>
     /// Side effects run only when the state actually changes, so assigning the same value every
-    /// frame does not restart animation or speed. Fear and Escaping change only the stored value.
+    /// frame does not restart animation or speed. Fear restarts the fear timer; Escaping changes
+    /// only the stored value.
     /// </summary>
     public  EState State
     {
@@ -69,6 +70,10 @@ public class BossDron : CreatureBase
                     name += " Dead";
                     rigidbody.isKinematic = false;
                     mHuntGo = null;
+                }
+                else if (value == BossDron.EState.Fear)
+                {
+                    mFearingTimer = 0;
                 }
                 mCurrentState = value;
             }

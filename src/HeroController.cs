@@ -6,7 +6,7 @@ using UnityEngine.SocialPlatforms;
 /// and reacts to collisions. Move and health state changes go through their properties so side
 /// effects run.
 /// </summary>
-public class HeroController : BaseBehaviour
+public class HeroController : BaseBehaviour, IHideble
 {
     public AudioSource Speach { get; set; }
 
@@ -325,6 +325,14 @@ public class HeroController : BaseBehaviour
             mCurrentHealthState = value;
         }
     }
+
+    public EHideState HideState
+    {
+        get { return mHideState; }
+        set { mHideState = value; }
+    }
+
+    private EHideState mHideState;
 
     public OxygenHeroBaloon OxygenBaloon
     {

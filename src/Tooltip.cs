@@ -82,6 +82,7 @@ public class Tooltip : BaseBehaviour
 		
 		AppRoot.Instance.OnHumanIteract += HandleOnHumanIteract;
 		SetLanguage();
+		StartTextProccessing();
 	}
 	
 	protected void SetLanguage()

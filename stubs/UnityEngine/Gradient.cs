@@ -1,0 +1,100 @@
+// Stand-in for the engine: colour gradient (linear between keys, clamped outside them). Written from the scripts' calls, not from the engine's sources.
+using System;
+
+namespace UnityEngine
+{
+    public struct GradientColorKey
+    {
+        public Color color;
+        public float time;
+
+        public GradientColorKey(Color color, float time)
+        {
+            this.color = color;
+            this.time = time;
+        }
+    }
+
+    public struct GradientAlphaKey
+    {
+        public float alpha;
+        public float time;
+
+        public GradientAlphaKey(float alpha, float time)
+        {
+            this.alpha = alpha;
+            this.time = time;
+        }
+    }
+
+    public class Gradient
+    {
+        private GradientColorKey[] mColorKeys = new GradientColorKey[0];
+        private GradientAlphaKey[] mAlphaKeys = new GradientAlphaKey[0];
+
+        public GradientColorKey[] colorKeys
+        {
+            get { return (GradientColorKey[])mColorKeys.Clone(); }
+            set
+            {
+                mColorKeys = value == null ? new GradientColorKey[0] : (GradientColorKey[])value.Clone();
+                Array.Sort(mColorKeys, (a, b) => a.time.CompareTo(b.time));
+            }
+        }
+
+        public GradientAlphaKey[] alphaKeys
+        {
+            get { return (GradientAlphaKey[])mAlphaKeys.Clone(); }
+            set
+            {
+                mAlphaKeys = value == null ? new GradientAlphaKey[0] : (GradientAlphaKey[])value.Clone();
+                Array.Sort(mAlphaKeys, (a, b) => a.time.CompareTo(b.time));
+            }
+        }
+
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
+        {
+            this.colorKeys = colorKeys;
+            this.alphaKeys = alphaKeys;
+        }
+
+        /// <summary>The colour at time; white and opaque where there are no keys.</summary>
+        public Color Evaluate(float time)
+        {
+            Color color = Color.white;
+            int i = Segment(mColorKeys.Length, k => mColorKeys[k].time, time, out float t);
+            if (i >= 0)
+            {
+                color = Color.Lerp(mColorKeys[i].color, mColorKeys[Math.Min(i + 1, mColorKeys.Length - 1)].color, t);
+            }
+            color.a = 1f;
+            i = Segment(mAlphaKeys.Length, k => mAlphaKeys[k].time, time, out t);
+            if (i >= 0)
+            {
+                color.a = Mathf.Lerp(mAlphaKeys[i].alpha, mAlphaKeys[Math.Min(i + 1, mAlphaKeys.Length - 1)].alpha, t);
+            }
+            return color;
+        }
+
+        /// <summary>Index of the key that starts the segment holding time (-1 without keys), and the fraction t within it.</summary>
+        private static int Segment(int count, Func<int, float> keyTime, float time, out float t)
+        {
+            t = 0f;
+            if (count == 0)
+            {
+                return -1;
+            }
+            for (int i = 0; i < count - 1; i++)
+            {
+                if (time < keyTime(i + 1))
+                {
+                    float span = keyTime(i + 1) - keyTime(i);
+                    t = span > 0f ? (time - keyTime(i)) / span : 0f;
+                    return i;
+                }
+            }
+            t = 1f;
+            return count - 1;
+        }
+    }
+}

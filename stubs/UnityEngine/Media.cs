@@ -1,0 +1,201 @@
+// Stand-in for the engine: sound, animation state, renderers, text, lights, cameras, particles.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        private AudioClip()
+        {
+        }
+
+        public float length { get; private set; }
+
+        /// <summary>A silent clip lasting lengthSamples / frequency seconds.</summary>
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+        }
+    }
+
+    /// <summary>Plays in simulated time: isPlaying until the clip's length has passed.</summary>
+    public class AudioSource : Behaviour
+    {
+        private float mVolume = 1f;
+        private double mPlayedAt;
+        private bool mPlaying;
+
+        public AudioClip clip { get; set; }
+        public float pitch { get; set; } = 1f;
+
+        public float volume
+        {
+            get { return mVolume; }
+            set { mVolume = Math.Clamp(value, 0f, 1f); }
+        }
+
+        public bool isPlaying
+        {
+            get { return mPlaying && clip != null && EngineHost.mTime - mPlayedAt < clip.length - 1e-6; }
+        }
+
+        public void Play()
+        {
+            mPlaying = true;
+            mPlayedAt = EngineHost.mTime;
+        }
+
+        public void Stop() { mPlaying = false; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string mName;
+
+        public bool IsName(string name) { return mName == name; }
+    }
+
+    /// <summary>No controllers: the host plays the states the controller would reach.</summary>
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, int> mIntegers = new Dictionary<string, int>();
+        private string mState;
+
+        public int GetInteger(string name) { return mIntegers.GetValueOrDefault(name); }
+        public void SetInteger(string name, int value) { mIntegers[name] = value; }
+
+        /// <summary>Afterwards GetCurrentAnimatorStateInfo(0).IsName(stateName) is true.</summary>
+        public void Play(string stateName) { mState = stateName; }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { mName = mState }; }
+    }
+
+    public class Material : Object
+    {
+        public Color color { get; set; } = Color.white;
+    }
+
+    public sealed class Sprite : Object
+    {
+    }
+
+    public class Renderer : Component
+    {
+        private Material mMaterial;
+
+        public bool enabled { get; set; } = true;
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+
+        /// <summary>This renderer's own material, made on first use.</summary>
+        public Material material
+        {
+            get { return mMaterial ?? (mMaterial = new Material()); }
+            set { mMaterial = value; }
+        }
+
+        internal override void AfterClone()
+        {
+            if (mMaterial != null)
+            {
+                mMaterial = new Material { color = mMaterial.color };
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Color color { get; set; } = Color.white;
+    }
+
+    public sealed class LineRenderer : Renderer
+    {
+        private Vector3[] mPositions = new Vector3[2];
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index >= mPositions.Length)
+            {
+                Array.Resize(ref mPositions, index + 1);
+            }
+            mPositions[index] = position;
+        }
+
+        public Vector3 GetPosition(int index) { return mPositions[index]; }
+    }
+
+    /// <summary>Its MeshRenderer is `renderer`.</summary>
+    [RequireComponent(typeof(MeshRenderer))]
+    public sealed class TextMesh : Component
+    {
+        public string text { get; set; } = "";
+        public Color color { get; set; } = Color.white;
+    }
+
+    public sealed class Light : Behaviour
+    {
+        public float intensity { get; set; } = 1f;
+        public float range { get; set; } = 10f;
+        public float spotAngle { get; set; } = 30f;
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        /// <summary>The Camera on the active object tagged "MainCamera".</summary>
+        public static Camera main
+        {
+            get
+            {
+                GameObject go = GameObject.FindGameObjectWithTag("MainCamera");
+                return go == null ? null : go.GetComponent<Camera>();
+            }
+        }
+    }
+
+    /// <summary>Holds the particles the host emits. Its ParticleSystemRenderer is `renderer`.</summary>
+    [RequireComponent(typeof(ParticleSystemRenderer))]
+    public sealed class ParticleSystem : Component
+    {
+        public struct Particle
+        {
+            public Vector3 position { get; set; }
+            public Vector3 velocity { get; set; }
+        }
+
+        private List<Particle> mParticles = new List<Particle>();
+
+        /// <summary>The effect's length as the scripts read it: a plain value, 0 unless set.</summary>
+        public float time { get; set; }
+        public int particleCount { get { return mParticles.Count; } }
+
+        public void Emit(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                mParticles.Add(new Particle { position = transform.position });
+            }
+        }
+
+        public int GetParticles(Particle[] particles)
+        {
+            int count = Math.Min(particles.Length, mParticles.Count);
+            mParticles.CopyTo(0, particles, 0, count);
+            return count;
+        }
+
+        public void SetParticles(Particle[] particles, int size)
+        {
+            mParticles = new List<Particle>(particles);
+            mParticles.RemoveRange(size, mParticles.Count - size);
+        }
+    }
+}
