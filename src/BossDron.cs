@@ -37,7 +37,7 @@ public class BossDron : CreatureBase
     public float mStuckTimer;
 
     /// <summary>
-    /// Side effects run only when the state actually changes, so assigning the same value every
+    /// Dead is terminal. Side effects run only when the state actually changes, so assigning the same value every
     /// frame does not restart animation or speed. Fear restarts the fear timer; Escaping changes
     /// only the stored value.
     /// </summary>
@@ -46,7 +46,7 @@ public class BossDron : CreatureBase
         get { return mCurrentState; }
         set
         {
-            if (mCurrentState != value)
+            if (mCurrentState != value && mCurrentState != BossDron.EState.Dead)
             {
                 if (value == BossDron.EState.Hunt)
                 {

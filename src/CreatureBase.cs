@@ -28,10 +28,14 @@ public class CreatureBase : BaseBehaviour, ICreature
         PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key, 0) + 1);
     }
 
+    /// <summary>
+    /// Lowers health; the creature dies when its health reaches 0, once.
+    /// </summary>
     public virtual void Damage(float damageValue = 100.0f)
     {
+        bool alive = health > 0;
         health -= damageValue;
-        if (health <= 0)
+        if (alive && health <= 0)
         {
             Die();
         }
