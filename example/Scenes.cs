@@ -69,17 +69,22 @@ public static class Scenes
         return camera;
     }
 
-    /// <summary>"Game Music" with one silent two-minute track per music index (0 menu, 1-4 levels).</summary>
+    private static AudioClip[] mTracks;
+
+    /// <summary>"Game Music" with one silent two-minute track per music index (0 menu, 1-4 levels), the same clips in every scene.</summary>
     public static GameObject GameMusic()
     {
         GameObject music = new GameObject("Game Music");
         music.AddComponent<AudioSource>();
-        MusicManager manager = music.AddComponent<MusicManager>();
-        manager.mAudioClips = new AudioClip[5];
-        for (int i = 0; i < manager.mAudioClips.Length; i++)
+        if (mTracks == null)
         {
-            manager.mAudioClips[i] = Clip("Music" + i, 120f);
+            mTracks = new AudioClip[5];
+            for (int i = 0; i < mTracks.Length; i++)
+            {
+                mTracks[i] = Clip("Music" + i, 120f);
+            }
         }
+        music.AddComponent<MusicManager>().mAudioClips = mTracks;
         return music;
     }
 
