@@ -157,10 +157,10 @@ public class TriggerHorror : TriggerBase
 				mInitialDirectLightIntensity,
 				Constants.HorrorLightSpeed * Time.deltaTime);
 				
-			// A once-only trigger removes itself only after both lights exactly equal their
-			// initial levels.
-			if(AppRoot.Instance.HeroRobot.Spotlight.intensity == mInitialSpotLightIntensity &&
-				AppRoot.Instance.HeroRobot.DirectedLight.intensity == mInitialDirectLightIntensity)
+			// A once-only trigger removes itself once both lights are back within 0.01 of their
+			// initial levels; the lerp alone stalls just short of them.
+			if(Mathf.Abs(AppRoot.Instance.HeroRobot.Spotlight.intensity - mInitialSpotLightIntensity) < 0.01f &&
+				Mathf.Abs(AppRoot.Instance.HeroRobot.DirectedLight.intensity - mInitialDirectLightIntensity) < 0.01f)
 			{
 				if(isOnceFire)
 				{
