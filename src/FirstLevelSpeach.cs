@@ -66,6 +66,7 @@ public class FirstLevelSpeach : BaseBehaviour
             {
                 AppRoot.Instance.SpeachSystemModel.TriggerSpeachComponent.AddSpeach(audioClips[0], subtitles[0]);
                 State = EState.ISawBatteryNear;
+                mTimer = 0.0f;
             }
         }
         else if (State == EState.ISawBatteryNear)
