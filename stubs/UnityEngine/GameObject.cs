@@ -23,7 +23,7 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            EngineHost.Register(this);
+            Player.Register(this);
             mTransform = (Transform)AttachNew(typeof(Transform));
         }
 
@@ -39,7 +39,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             mActiveSelf = value;
-            EngineHost.Refresh(this, true);
+            Player.Refresh(this, true);
         }
 
         internal Component AttachNew(Type type)
@@ -61,7 +61,7 @@ namespace UnityEngine
                 }
             }
             Component c = AttachNew(componentType);
-            EngineHost.UpdateState(c);
+            Player.UpdateState(c);
             return c;
         }
 
@@ -75,7 +75,7 @@ namespace UnityEngine
             object[] args = { value };
             foreach (Component c in mComponents.ToArray())
             {
-                EngineHost.Send(c, methodName, args);
+                Player.Send(c, methodName, args);
             }
         }
 
@@ -99,17 +99,17 @@ namespace UnityEngine
         /// <summary>The first active object of the running scene with exactly that name.</summary>
         public static GameObject Find(string name)
         {
-            return EngineHost.mLive.Find(go => go.activeInHierarchy && go.name == name);
+            return Player.mLive.Find(go => go.activeInHierarchy && go.name == name);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            return EngineHost.mLive.FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
+            return Player.mLive.FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            return EngineHost.mLive.Find(go => go.activeInHierarchy && go.tag == tag);
+            return Player.mLive.Find(go => go.activeInHierarchy && go.tag == tag);
         }
     }
 
@@ -188,7 +188,7 @@ namespace UnityEngine
                 rotation = worldRotation;
                 mLocalScale = newParent == null ? worldScale : Scale(worldScale, newParent.lossyScale, true);
             }
-            EngineHost.Refresh(gameObject, true);
+            Player.Refresh(gameObject, true);
         }
 
         public Transform root { get { return mParent == null ? this : mParent.root; } }

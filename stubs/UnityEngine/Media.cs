@@ -37,13 +37,13 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return mPlaying && clip != null && EngineHost.mTime - mPlayedAt < clip.length - 1e-6; }
+            get { return mPlaying && clip != null && Player.mTime - mPlayedAt < clip.length - 1e-6; }
         }
 
         public void Play()
         {
             mPlaying = true;
-            mPlayedAt = EngineHost.mTime;
+            mPlayedAt = Player.mTime;
         }
 
         public void Stop() { mPlaying = false; }

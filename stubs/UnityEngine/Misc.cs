@@ -8,28 +8,28 @@ namespace UnityEngine
     /// <summary>Simulated time: every frame lasts 0.02 s.</summary>
     public static class Time
     {
-        public static float deltaTime { get { return EngineHost.Step; } }
-        public static float fixedDeltaTime { get { return EngineHost.Step; } }
-        public static float time { get { return (float)EngineHost.mTime; } }
-        public static float timeSinceLevelLoad { get { return (float)(EngineHost.mTime - EngineHost.mLevelLoadTime); } }
-        public static float realtimeSinceStartup { get { return (float)EngineHost.mTime; } }
+        public static float deltaTime { get { return Player.Step; } }
+        public static float fixedDeltaTime { get { return Player.Step; } }
+        public static float time { get { return (float)Player.mTime; } }
+        public static float timeSinceLevelLoad { get { return (float)(Player.mTime - Player.mLevelLoadTime); } }
+        public static float realtimeSinceStartup { get { return (float)Player.mTime; } }
     }
 
     public static class Application
     {
         public static bool isEditor { get { return false; } }
-        public static int loadedLevel { get { return EngineHost.mLoadedLevel; } }
-        public static string loadedLevelName { get { return EngineHost.mLoadedLevelName; } }
+        public static int loadedLevel { get { return Player.mLoadedLevel; } }
+        public static string loadedLevelName { get { return Player.mLoadedLevelName; } }
 
         /// <summary>At once from the host; at the end of the frame from a script.</summary>
         public static void LoadLevel(int index)
         {
-            EngineHost.RequestLevel(index, null);
+            Player.RequestLevel(index, null);
         }
 
         public static void LoadLevel(string name)
         {
-            EngineHost.RequestLevel(-1, name);
+            Player.RequestLevel(-1, name);
         }
     }
 
@@ -51,14 +51,14 @@ namespace UnityEngine
         public static void DeleteAll() { mValues.Clear(); }
     }
 
-    /// <summary>Keys exist only as pressed by EngineHost.PressKey, for one frame.</summary>
+    /// <summary>Keys exist only as pressed by Player.PressKey, for one frame.</summary>
     public static class Input
     {
-        public static bool anyKeyDown { get { return EngineHost.mAnyKeyDown; } }
+        public static bool anyKeyDown { get { return Player.mAnyKeyDown; } }
 
         public static bool GetButtonDown(string buttonName)
         {
-            return EngineHost.mButtonDown == buttonName;
+            return Player.mButtonDown == buttonName;
         }
     }
 

@@ -62,8 +62,8 @@ namespace UnityEngine
                 return;
             }
             Vector3 before = transform.position;
-            transform.position = Vector3.MoveTowards(before, mDestination, speed * EngineHost.Step);
-            velocity = (transform.position - before) / EngineHost.Step;
+            transform.position = Vector3.MoveTowards(before, mDestination, speed * Player.Step);
+            velocity = (transform.position - before) / Player.Step;
         }
     }
 

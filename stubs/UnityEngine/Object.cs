@@ -32,7 +32,7 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType() + ")"; }
 
         /// <summary>Carried out at the end of the current (or next) frame.</summary>
-        public static void Destroy(Object obj) { EngineHost.DestroyLater(obj); }
+        public static void Destroy(Object obj) { Player.DestroyLater(obj); }
 
         /// <summary>Keeps the object's root (and so the whole tree) through level loads.</summary>
         public static void DontDestroyOnLoad(Object target)
@@ -43,7 +43,7 @@ namespace UnityEngine
         /// <summary>Components of that type on active objects of the running scene.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
-            return EngineHost.LiveComponents<Component>().FindAll(type.IsInstanceOfType).ToArray();
+            return Player.LiveComponents<Component>().FindAll(type.IsInstanceOfType).ToArray();
         }
 
         public static Object Instantiate(Object original)
@@ -60,7 +60,7 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var created = new List<GameObject>();
-            EngineHost.mBuildDepth++;
+            Player.mBuildDepth++;
             GameObject root = CloneTree(original as GameObject ?? (original as Component).gameObject, null, map, created);
             foreach (KeyValuePair<Object, Object> pair in map)
             {
@@ -69,11 +69,11 @@ namespace UnityEngine
                     CopyFields(c, (Component)pair.Value, map);
                 }
             }
-            EngineHost.mBuildDepth--;
+            Player.mBuildDepth--;
             root.name += "(Clone)";
             root.transform.mLocalPosition = position;
             root.transform.mLocalRotation = rotation;
-            created.ForEach(go => EngineHost.Refresh(go, false));
+            created.ForEach(go => Player.Refresh(go, false));
             return map[original];
         }
 
@@ -207,7 +207,7 @@ namespace UnityEngine
             set
             {
                 mEnabled = value;
-                EngineHost.UpdateState(this);
+                Player.UpdateState(this);
             }
         }
 
@@ -217,16 +217,16 @@ namespace UnityEngine
     /// <summary>Base of the scripts: gets the engine's messages by name, runs Invokes and coroutines.</summary>
     public class MonoBehaviour : Behaviour
     {
-        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineHost.mInvokes.RemoveAll(i => i.Target == this); }
-        public void CancelInvoke(string methodName) { EngineHost.mInvokes.RemoveAll(i => i.Target == this && i.Name == methodName); }
+        public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { Player.mInvokes.RemoveAll(i => i.Target == this); }
+        public void CancelInvoke(string methodName) { Player.mInvokes.RemoveAll(i => i.Target == this && i.Name == methodName); }
 
         /// <summary>Runs to the first yield now; `null` waits a frame, WaitForSeconds its time.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Coroutine coroutine = new Coroutine(this, routine);
-            EngineHost.Resume(coroutine);
+            Player.Resume(coroutine);
             return coroutine;
         }
 

@@ -181,7 +181,7 @@ namespace UnityEngine
             }
             Vector3 direction = (end - start) / length;
             bool found = false;
-            foreach (Collider c in EngineHost.LiveComponents<Collider>())
+            foreach (Collider c in Player.LiveComponents<Collider>())
             {
                 Vector3 offset = start - c.transform.position;
                 float r = c.WorldRadius;
@@ -210,11 +210,11 @@ namespace UnityEngine
         /// <summary>The fixed step: bodies, joint breaks, trigger enter/stay/exit.</summary>
         internal static void Simulate()
         {
-            foreach (Rigidbody body in EngineHost.LiveComponents<Rigidbody>())
+            foreach (Rigidbody body in Player.LiveComponents<Rigidbody>())
             {
-                body.Integrate(EngineHost.Step);
+                body.Integrate(Player.Step);
             }
-            foreach (Joint joint in EngineHost.LiveComponents<Joint>())
+            foreach (Joint joint in Player.LiveComponents<Joint>())
             {
                 if (joint.breakForce <= 0 && !joint.mBroken)
                 {
@@ -223,7 +223,7 @@ namespace UnityEngine
                     Object.Destroy(joint);
                 }
             }
-            List<Collider> colliders = EngineHost.LiveComponents<Collider>().FindAll(c => c.enabled);
+            List<Collider> colliders = Player.LiveComponents<Collider>().FindAll(c => c.enabled);
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
