@@ -163,6 +163,22 @@ public class ExplosiveTests : GameTest
     }
 
     [Fact]
+    public void Level_collider_between_blast_and_hero_spares_him()
+    {
+        GameObject rocket = null;
+        Level(() =>
+        {
+            rocket = Body("Rocket", new Vector3(3f, 0f, 0f));
+            rocket.AddComponent<Rocket>().explosions = new[] { Scenes.Blank("RocketBlast") };
+            Body("Rock", new Vector3(1.5f, 0f, 0f)).layer = LayerMask.NameToLayer("LevelCollider");
+        });
+        Hit(rocket, MainHero.gameObject);
+        EngineHost.Frame();
+        Assert.NotEqual(HeroMoveStates.Dead, HeroCtl.MoveState);
+        Assert.True(MainHero.rigidbody.velocity.x < 0f);
+    }
+
+    [Fact]
     public void Effects_expire_and_shake_camera()
     {
         GameObject plain = null, delayed = null, studge = null;
