@@ -127,6 +127,7 @@ public class CreatureTests : GameTest
         EngineHost.Run(11f);
         Assert.Equal(BossDron.EState.Dead, boss.State);
         Assert.Equal("Boss Dead", boss.name);
+        Assert.Equal(1, PlayerPrefs.GetInt("Boss Dead"));
     }
 
     [Fact]
