@@ -37,9 +37,9 @@ public class BossDron : CreatureBase
     public float mStuckTimer;
 
     /// <summary>
-    /// Dead is terminal. Side effects run only when the state actually changes, so assigning the same value every
-    /// frame does not restart animation or speed. Fear restarts the fear timer; Escaping changes
-    /// only the stored value.
+    /// Dead is terminal. Side effects run only when the state actually changes, so assigning the
+    /// same value every frame does not restart animation or speed. Fear restarts the fear timer;
+    /// Escaping changes only the stored value.
     /// </summary>
     public  EState State
     {
