@@ -104,11 +104,6 @@ namespace ManagedSteam
 
         public void UploadLeaderboardScore(SteamLeaderboard leaderboard, LeaderboardUploadScoreMethod method, int score, int[] details)
         {
-            int stored;
-            if (method == LeaderboardUploadScoreMethod.KeepBest && mScores.TryGetValue(leaderboard.Handle, out stored) && stored >= score)
-            {
-                return;
-            }
             mScores[leaderboard.Handle] = score;
         }
 
@@ -176,7 +171,6 @@ namespace ManagedSteam.SteamTypes
 
     public enum LeaderboardUploadScoreMethod
     {
-        KeepBest,
         ForceUpdate
     }
 }

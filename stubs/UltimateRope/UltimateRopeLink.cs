@@ -10,7 +10,7 @@ public class UltimateRopeLink : MonoBehaviour
             UltimateRope rope = (UltimateRope)ancestor.GetComponent(typeof(UltimateRope));
             if (rope != null)
             {
-                rope.NotifyLinkBreak(gameObject);
+                rope.NotifyLinkBreak();
                 return;
             }
         }

@@ -15,22 +15,9 @@ namespace UnityEngine
         }
     }
 
-    public struct GradientAlphaKey
-    {
-        public float alpha;
-        public float time;
-
-        public GradientAlphaKey(float alpha, float time)
-        {
-            this.alpha = alpha;
-            this.time = time;
-        }
-    }
-
     public class Gradient
     {
         private GradientColorKey[] mColorKeys = new GradientColorKey[0];
-        private GradientAlphaKey[] mAlphaKeys = new GradientAlphaKey[0];
 
         public GradientColorKey[] colorKeys
         {
@@ -40,22 +27,6 @@ namespace UnityEngine
                 mColorKeys = value == null ? new GradientColorKey[0] : (GradientColorKey[])value.Clone();
                 Array.Sort(mColorKeys, (a, b) => a.time.CompareTo(b.time));
             }
-        }
-
-        public GradientAlphaKey[] alphaKeys
-        {
-            get { return (GradientAlphaKey[])mAlphaKeys.Clone(); }
-            set
-            {
-                mAlphaKeys = value == null ? new GradientAlphaKey[0] : (GradientAlphaKey[])value.Clone();
-                Array.Sort(mAlphaKeys, (a, b) => a.time.CompareTo(b.time));
-            }
-        }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
         }
 
         /// <summary>The colour at time; white and opaque where there are no keys.</summary>
@@ -68,11 +39,6 @@ namespace UnityEngine
                 color = Color.Lerp(mColorKeys[i].color, mColorKeys[Math.Min(i + 1, mColorKeys.Length - 1)].color, t);
             }
             color.a = 1f;
-            i = Segment(mAlphaKeys.Length, k => mAlphaKeys[k].time, time, out t);
-            if (i >= 0)
-            {
-                color.a = Mathf.Lerp(mAlphaKeys[i].alpha, mAlphaKeys[Math.Min(i + 1, mAlphaKeys.Length - 1)].alpha, t);
-            }
             return color;
         }
 

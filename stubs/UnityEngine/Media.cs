@@ -84,7 +84,6 @@ namespace UnityEngine
     {
         private Material mMaterial;
 
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
 
@@ -92,7 +91,6 @@ namespace UnityEngine
         public Material material
         {
             get { return mMaterial ?? (mMaterial = new Material()); }
-            set { mMaterial = value; }
         }
 
         internal override void AfterClone()
@@ -167,7 +165,6 @@ namespace UnityEngine
     {
         public struct Particle
         {
-            public Vector3 position { get; set; }
             public Vector3 velocity { get; set; }
         }
 
@@ -181,7 +178,7 @@ namespace UnityEngine
         {
             for (int i = 0; i < count; i++)
             {
-                mParticles.Add(new Particle { position = transform.position });
+                mParticles.Add(new Particle());
             }
         }
 

@@ -1,6 +1,4 @@
 // Stand-in for the engine: navigation on an open mesh (straight paths, agents moving in a line).
-using System;
-
 namespace UnityEngine
 {
     public sealed class NavMeshPath
@@ -26,16 +24,15 @@ namespace UnityEngine
         private bool mStopped;
 
         public float speed { get; set; } = 3.5f;
-        public float stoppingDistance { get; set; }
         public Vector3 velocity { get; private set; }
 
-        /// <summary>Towards the destination at full speed until within the stopping distance.</summary>
+        /// <summary>Towards the destination at full speed until within 0.05 of it.</summary>
         public Vector3 desiredVelocity
         {
             get
             {
                 Vector3 toGo = mDestination - transform.position;
-                bool moving = mHasDestination && !mStopped && toGo.magnitude > Math.Max(stoppingDistance, 0.05f);
+                bool moving = mHasDestination && !mStopped && toGo.magnitude > 0.05f;
                 return moving ? toGo.normalized * speed : Vector3.zero;
             }
         }

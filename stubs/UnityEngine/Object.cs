@@ -219,7 +219,6 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Player.mInvokes.RemoveAll(i => i.Target == this); }
         public void CancelInvoke(string methodName) { Player.mInvokes.RemoveAll(i => i.Target == this && i.Name == methodName); }
 
         /// <summary>Runs to the first yield now; `null` waits a frame, WaitForSeconds its time.</summary>

@@ -7,9 +7,7 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
-        FreezePositionY = 4,
-        FreezeRotation = 112
+        FreezePositionY = 4
     }
 
     /// <summary>Integrated in the fixed step unless kinematic or asleep.</summary>
@@ -119,7 +117,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
         public Collider otherCollider { get; internal set; }
     }
 
@@ -135,18 +132,12 @@ namespace UnityEngine
         }
 
         public Collider collider { get; private set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
         public Vector3 relativeVelocity { get; private set; }
         public ContactPoint[] contacts { get; private set; }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Collider collider { get; internal set; }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public class Joint : Component
@@ -168,8 +159,8 @@ namespace UnityEngine
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Linecast(start, end, out _, layerMask); }
 
         /// <summary>
-        /// The nearest collider sphere on the masked layers that the segment enters. Spheres holding
-        /// the start (the caster's own) are skipped.
+        /// Whether the segment enters a collider sphere on the masked layers. Spheres holding the
+        /// start (the caster's own) are skipped.
         /// </summary>
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
         {
@@ -192,10 +183,9 @@ namespace UnityEngine
                 float b = Vector3.Dot(offset, direction);
                 float disc = b * b - (offset.sqrMagnitude - r * r);
                 float t = disc < 0 ? -1 : -b - (float)Math.Sqrt(disc);
-                if (t >= 0 && t <= length && (!found || t < hitInfo.distance))
+                if (t >= 0 && t <= length)
                 {
                     found = true;
-                    hitInfo = new RaycastHit { point = start + direction * t, distance = t, collider = c };
                 }
             }
             return found;
