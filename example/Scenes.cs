@@ -90,13 +90,8 @@ public static class Scenes
 
     public static GameObject Hero(Vector3 position, float oxygenTime = 30f)
     {
-        GameObject hero = new GameObject("Hero");
+        GameObject hero = Floating("Hero", position, 100f, 2f);
         hero.layer = LayerMask.NameToLayer("Hero");
-        hero.transform.position = position;
-        Rigidbody body = hero.AddComponent<Rigidbody>();
-        body.useGravity = false;
-        body.mass = 100f;
-        body.drag = 2f;
         hero.AddComponent<SphereCollider>().radius = 0.5f;
         hero.AddComponent<AudioSource>();
 
@@ -132,13 +127,8 @@ public static class Scenes
 
     public static GameObject Robot(Vector3 position)
     {
-        GameObject robot = new GameObject("Robot");
+        GameObject robot = Floating("Robot", position, 10f, 1f);
         robot.layer = LayerMask.NameToLayer("Robot");
-        robot.transform.position = position;
-        Rigidbody body = robot.AddComponent<Rigidbody>();
-        body.useGravity = false;
-        body.mass = 10f;
-        body.drag = 1f;
         robot.AddComponent<SphereCollider>().radius = 0.5f;
         robot.AddComponent<RobotController>();
         Child(robot, "Light").AddComponent<Light>();
@@ -167,12 +157,7 @@ public static class Scenes
             speach.speaches[i] = Clip(points[i].name, 2.5f);
             speach.speachSubtitles[i] = points[i].subtitle;
             speach.isOnceSpeachesPlay[i] = true;
-            GameObject point = Child(system, points[i].name);
-            point.transform.position = points[i].position;
-            SphereCollider trigger = point.AddComponent<SphereCollider>();
-            trigger.isTrigger = true;
-            trigger.radius = 1f;
-            point.AddComponent<MultyTriggerPoint>();
+            Point(system, points[i].name, points[i].position);
         }
         speach.randomSpeaches = new[] { Clip("Remark1", 2f), Clip("Remark2", 2f) };
         speach.randomSpeachProbabilites = new[] { 1f, 1f };
@@ -191,9 +176,7 @@ public static class Scenes
         GameObject stream = new GameObject("Stream");
         stream.transform.position = position;
         stream.transform.rotation = Quaternion.LookRotation(direction, Vector3.up);
-        SphereCollider trigger = stream.AddComponent<SphereCollider>();
-        trigger.isTrigger = true;
-        trigger.radius = radius;
+        Trigger(stream, radius);
         stream.AddComponent<ParticleSystem>();
         stream.AddComponent<Stream>().forceMagnitude = forceMagnitude;
         return stream;
@@ -204,9 +187,7 @@ public static class Scenes
     {
         GameObject station = new GameObject("OxygenStation");
         station.transform.position = position;
-        SphereCollider trigger = station.AddComponent<SphereCollider>();
-        trigger.isTrigger = true;
-        trigger.radius = 1f;
+        Trigger(station, 1f);
         station.AddComponent<AudioSource>().clip = Clip("StationIdle", 2f);
         OxygenStation script = station.AddComponent<OxygenStation>();
         script.oxygenCapacity = oxygenCapacity;
@@ -222,22 +203,48 @@ public static class Scenes
     /// </summary>
     public static GameObject Mine(Vector3 position)
     {
-        GameObject mine = new GameObject("Mine");
+        GameObject mine = Floating("Mine", position, 5f, 1f);
         mine.tag = "Mine";
-        mine.transform.position = position;
-        Rigidbody body = mine.AddComponent<Rigidbody>();
-        body.useGravity = false;
-        body.mass = 5f;
-        body.drag = 1f;
-        SphereCollider trigger = mine.AddComponent<SphereCollider>();
-        trigger.isTrigger = true;
-        trigger.radius = 3f;
+        Trigger(mine, 3f);
         mine.AddComponent<SphereCollider>().radius = 0.3f;
         mine.AddComponent<AudioSource>().clip = Clip("MineBeep", 1f);
         mine.AddComponent<Mine>().explosions = new[] { Blank("MineExplosion") };
         Child(mine, "Graphics");
         Child(mine, "beep");
         return mine;
+    }
+
+    /// <summary>
+    /// A trigger point: a child of `parent` at `position` with a trigger sphere and MultyTriggerPoint,
+    /// which passes its trigger messages to the parent's trigger scripts.
+    /// </summary>
+    public static GameObject Point(GameObject parent, string name, Vector3 position, float radius = 1f)
+    {
+        GameObject point = Child(parent, name);
+        point.transform.position = position;
+        Trigger(point, radius);
+        point.AddComponent<MultyTriggerPoint>();
+        return point;
+    }
+
+    /// <summary>A trigger sphere of that radius on the object.</summary>
+    private static void Trigger(GameObject go, float radius)
+    {
+        SphereCollider trigger = go.AddComponent<SphereCollider>();
+        trigger.isTrigger = true;
+        trigger.radius = radius;
+    }
+
+    /// <summary>An object at the position with a floating body (no gravity) of that mass and drag.</summary>
+    private static GameObject Floating(string name, Vector3 position, float mass, float drag)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = position;
+        Rigidbody body = go.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.mass = mass;
+        body.drag = drag;
+        return go;
     }
 
     /// <summary>A silent clip of that length.</summary>

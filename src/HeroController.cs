@@ -326,13 +326,7 @@ public class HeroController : BaseBehaviour, IHideble
         }
     }
 
-    public EHideState HideState
-    {
-        get { return mHideState; }
-        set { mHideState = value; }
-    }
-
-    private EHideState mHideState;
+    public EHideState HideState { get; set; }
 
     public OxygenHeroBaloon OxygenBaloon
     {

@@ -6,12 +6,6 @@ using UnityEngine;
 /// </summary>
 public class Thresures
 {
-    public List<GameObject> ThresuresGos
-    {
-        get { return mThresures; }
-        set { mThresures = value; }
-    }
-
     /// <summary>
     /// Treasures still in the scene.
     /// </summary>

@@ -3,11 +3,6 @@ using Xunit;
 
 public class FlowTests : GameTest
 {
-    private static ManagedSteam.Stats Stats
-    {
-        get { return Steamworks.SteamInterface.Stats; }
-    }
-
     private static GameObject Tagged(string name, string tag, Vector3 position)
     {
         GameObject go = new GameObject(name);
@@ -21,12 +16,7 @@ public class FlowTests : GameTest
         EngineHost.RegisterScene(index, "scene" + index, delegate
         {
             Scenes.AppRootObject();
-            GameObject music = Scenes.GameMusic();
-            music.audio.volume = volume;
-            if (MusicManager.Instance != null)
-            {
-                music.GetComponent<MusicManager>().mAudioClips = MusicManager.Instance.mAudioClips;
-            }
+            Scenes.GameMusic().audio.volume = volume;
         });
         Application.LoadLevel(index);
     }
@@ -135,15 +125,14 @@ public class FlowTests : GameTest
         {
             Steamworks.Instance.CompleteLevel(level);
         }
-        ManagedSteam.Stats stats = Stats;
-        Assert.All(new[] { 9, 18, 23, 27, 29 }, n => Assert.True(stats.GetAchievement(n + "_LEVEL_COMPLETE")));
-        Assert.True(stats.GetAchievement("COMPLETE_GAME_NO_DEADS"));
+        Assert.All(new[] { 9, 18, 23, 27, 29 }, n => Assert.True(Stats.GetAchievement(n + "_LEVEL_COMPLETE")));
+        Assert.True(Stats.GetAchievement("COMPLETE_GAME_NO_DEADS"));
         Assert.Equal(1, Stat("COMPLETE_GAME"));
         PlayerPrefs.SetFloat("PlayingTime", 100f);
         EngineHost.Frame();
         float total = 100f + Time.realtimeSinceStartup;
         Assert.Equal(total, PlayerPrefs.GetFloat("PlayingTime"), 3);
-        Assert.Equal((int)total, stats.GetLeaderboardScore("Game Time"));
+        Assert.Equal((int)total, Stats.GetLeaderboardScore("Game Time"));
         Steamworks.Instance.gameObject.SendMessage("OnApplicationQuit");
         Assert.Equal(total + Time.realtimeSinceStartup, PlayerPrefs.GetFloat("PlayingTime"), 3);
     }

@@ -167,7 +167,7 @@ public class RobotTests : GameTest
             TriggerPoison poison = new GameObject("Poison").AddComponent<TriggerPoison>();
             poison.activatorNames = new[] { "Robot" };
             poison.gameObjectName = "Gas";
-            Point(poison.gameObject, "Gas", At(0f, 20f));
+            Scenes.Point(poison.gameObject, "Gas", At(0f, 20f));
             new GameObject("Debug").AddComponent<TextMesh>().gameObject.AddComponent<RobotDebugInfo>();
         });
         RobotCtl.State = S.Shocked;
@@ -236,7 +236,7 @@ public class RobotTests : GameTest
             lights.gameObjectName = spot.gameObjectName = "Zone";
             lights.enterEffect = Scenes.Blank("Dark");
             spot.deltaRange = 10f;
-            Point(projector, "Zone", At(0f, 20f));
+            Scenes.Point(projector, "Zone", At(0f, 20f));
         });
         Robot robot = AppRoot.Instance.HeroRobot;
         Light light = robot.Spotlight, spotLight = robot.DirectedLight;

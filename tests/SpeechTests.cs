@@ -34,12 +34,6 @@ public class SpeechTests : GameTest
         return Scenes.SpeachSystem(points).GetComponent<TriggerSpeach>();
     }
 
-    private static void Move(Vector3 to)
-    {
-        MainHero.gameObject.transform.position = to;
-        EngineHost.Frame();
-    }
-
     private static GameObject Pickup(string name, string tag)
     {
         GameObject go = new GameObject(name);
@@ -61,8 +55,8 @@ public class SpeechTests : GameTest
         GameObject a = GameObject.Find("A");
         EngineHost.Run(0.6f);
         Assert.Equal(0f, MainHero.Subtitles.color.a);
-        Move(new Vector3(0f, 0f, 5f));
-        Move(new Vector3(0f, 0f, -5f));
+        Put(new Vector3(0f, 0f, 5f));
+        Put(new Vector3(0f, 0f, -5f));
         Assert.True(a == null);
         Assert.Equal("Where does it lead me?\nKeep close.", MainHero.Subtitles.text);
         EngineHost.Run(1f);
@@ -72,8 +66,8 @@ public class SpeechTests : GameTest
         Assert.Equal(TriggerSpeach.EState.Idle, ts.State);
         Assert.Equal(0f, MainHero.Subtitles.color.a);
         ts.Pause();
-        Move(Vector3.zero);
-        Move(new Vector3(0f, 0f, -5f));
+        Put(Vector3.zero);
+        Put(new Vector3(0f, 0f, -5f));
         Assert.Equal(TriggerSpeach.EState.Pause, ts.State);
         Assert.False(MainHero.Speach.isPlaying);
         ts.UnPause();

@@ -57,9 +57,21 @@ public abstract class GameTest : IDisposable
         get { return AppRoot.Instance.HeroRobot.RobotControllerComponent; }
     }
 
+    protected static ManagedSteam.Stats Stats
+    {
+        get { return Steamworks.SteamInterface.Stats; }
+    }
+
     protected static int Stat(string name)
     {
-        return Steamworks.SteamInterface.Stats.GetStatInt(name).IntValue;
+        return Stats.GetStatInt(name).IntValue;
+    }
+
+    /// <summary>Moves `body` (the hero when null) to `at`, then runs `seconds` of frames.</summary>
+    protected static void Put(Vector3 at, float seconds = 0.02f, GameObject body = null)
+    {
+        (body ?? MainHero.gameObject).transform.position = at;
+        EngineHost.Run(seconds);
     }
 
     /// <summary>
@@ -68,19 +80,5 @@ public abstract class GameTest : IDisposable
     protected static void Hit(GameObject go, GameObject other, float speed = 10f)
     {
         go.SendMessage("OnCollisionEnter", new Collision(other.collider, Vector3.right * speed, other.transform.position));
-    }
-
-    /// <summary>
-    /// A trigger point (child of `parent`, trigger sphere of radius 1 with MultyTriggerPoint).
-    /// </summary>
-    protected static GameObject Point(GameObject parent, string name, Vector3 position, float radius = 1f)
-    {
-        GameObject point = Scenes.Child(parent, name);
-        point.transform.position = position;
-        SphereCollider trigger = point.AddComponent<SphereCollider>();
-        trigger.isTrigger = true;
-        trigger.radius = radius;
-        point.AddComponent<MultyTriggerPoint>();
-        return point;
     }
 }

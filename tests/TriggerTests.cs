@@ -39,14 +39,8 @@ public class TriggerTests : GameTest
         go.AddComponent<AudioSource>().clip = Scenes.Clip(name, 5f);
         T trigger = go.AddComponent<T>();
         trigger.gameObjectName = name + "Point";
-        Point(go, name + "Point", at, radius);
+        Scenes.Point(go, name + "Point", at, radius);
         return trigger;
-    }
-
-    private static void Put(Vector3 at, float seconds = 0.02f, GameObject body = null)
-    {
-        (body ?? MainHero.gameObject).transform.position = at;
-        EngineHost.Run(seconds);
     }
 
     [Fact]
@@ -54,7 +48,7 @@ public class TriggerTests : GameTest
     {
         Level();
         Probe probe = Make<Probe>("Probe", P);
-        Point(probe.gameObject, "Other", Q);
+        Scenes.Point(probe.gameObject, "Other", Q);
         Put(P, 0.02f, RobotCtl.gameObject);
         Put(new Vector3(0.5f, 0f, 0f), 0.02f, RobotCtl.gameObject);
         Put(Q);
@@ -223,7 +217,7 @@ public class TriggerTests : GameTest
             horror.disableGameObjectName = "Out";
             horror.isOnceFire = true;
             horror.activatingGameObject = thing = new GameObject("Thing");
-            Point(horror.gameObject, "Out", Q);
+            Scenes.Point(horror.gameObject, "Out", Q);
         });
         Robot robot = AppRoot.Instance.HeroRobot;
         Put(P, 0.1f);
@@ -282,7 +276,7 @@ public class TriggerTests : GameTest
         Put(P, 0.1f);
         Assert.Equal(30f, loop.rotationSpeed);
         Assert.Equal(30f, Quaternion.Angle(step.transform.rotation, Quaternion.identity), 1);
-        Assert.True(Steamworks.SteamInterface.Stats.GetAchievement("SECRET"));
+        Assert.True(Stats.GetAchievement("SECRET"));
         Put(Vector3.zero);
         Put(P, 0.1f);
         Assert.Equal(0f, Quaternion.Angle(step.transform.rotation, Quaternion.identity), 1);
@@ -307,7 +301,7 @@ public class TriggerTests : GameTest
             Assert.Equal(expected[mode], Application.loadedLevel);
         }
         Assert.InRange(PlayerPrefs.GetFloat("OxygenLevel 9"), 0.49f, 0.5f);
-        Assert.True(Steamworks.SteamInterface.Stats.GetAchievement("9_LEVEL_COMPLETE"));
+        Assert.True(Stats.GetAchievement("9_LEVEL_COMPLETE"));
         Level();
         PlayerPrefs.SetInt("LevelArrived", 3);
         TriggerLevelBack back = Make<TriggerLevelBack>("Back", P);

@@ -40,24 +40,32 @@ namespace UnityEngine
         /// <summary>The value at time; 0 without keys.</summary>
         public float Evaluate(float time)
         {
-            if (mKeys.Length == 0)
+            int i = Segment(mKeys.Length, k => mKeys[k].time, time, out float t);
+            return i < 0 ? 0f : Mathf.Lerp(mKeys[i].value, mKeys[Math.Min(i + 1, mKeys.Length - 1)].value, t);
+        }
+
+        /// <summary>
+        /// Index of the key that starts the segment holding time (-1 without keys), and the fraction t
+        /// within it (below 0 before the first key, 1 from the last key on). Gradient uses it too.
+        /// </summary>
+        internal static int Segment(int count, Func<int, float> keyTime, float time, out float t)
+        {
+            t = 0f;
+            if (count == 0)
             {
-                return 0f;
+                return -1;
             }
-            if (time <= mKeys[0].time)
+            for (int i = 0; i < count - 1; i++)
             {
-                return mKeys[0].value;
-            }
-            for (int i = 1; i < mKeys.Length; i++)
-            {
-                if (time < mKeys[i].time)
+                if (time < keyTime(i + 1))
                 {
-                    Keyframe a = mKeys[i - 1];
-                    Keyframe b = mKeys[i];
-                    return a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
+                    float span = keyTime(i + 1) - keyTime(i);
+                    t = span > 0f ? (time - keyTime(i)) / span : 0f;
+                    return i;
                 }
             }
-            return mKeys[mKeys.Length - 1].value;
+            t = 1f;
+            return count - 1;
         }
     }
 }

@@ -33,34 +33,13 @@ namespace UnityEngine
         public Color Evaluate(float time)
         {
             Color color = Color.white;
-            int i = Segment(mColorKeys.Length, k => mColorKeys[k].time, time, out float t);
+            int i = AnimationCurve.Segment(mColorKeys.Length, k => mColorKeys[k].time, time, out float t);
             if (i >= 0)
             {
                 color = Color.Lerp(mColorKeys[i].color, mColorKeys[Math.Min(i + 1, mColorKeys.Length - 1)].color, t);
             }
             color.a = 1f;
             return color;
-        }
-
-        /// <summary>Index of the key that starts the segment holding time (-1 without keys), and the fraction t within it.</summary>
-        private static int Segment(int count, Func<int, float> keyTime, float time, out float t)
-        {
-            t = 0f;
-            if (count == 0)
-            {
-                return -1;
-            }
-            for (int i = 0; i < count - 1; i++)
-            {
-                if (time < keyTime(i + 1))
-                {
-                    float span = keyTime(i + 1) - keyTime(i);
-                    t = span > 0f ? (time - keyTime(i)) / span : 0f;
-                    return i;
-                }
-            }
-            t = 1f;
-            return count - 1;
         }
     }
 }

@@ -31,13 +31,16 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType() + ")"; }
 
+        /// <summary>The object itself, or a component's object.</summary>
+        private static GameObject ObjectOf(Object o) { return o as GameObject ?? (o as Component).gameObject; }
+
         /// <summary>Carried out at the end of the current (or next) frame.</summary>
         public static void Destroy(Object obj) { Player.DestroyLater(obj); }
 
         /// <summary>Keeps the object's root (and so the whole tree) through level loads.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
-            (target as GameObject ?? (target as Component).gameObject).transform.root.gameObject.mKeep = true;
+            ObjectOf(target).transform.root.gameObject.mKeep = true;
         }
 
         /// <summary>Components of that type on active objects of the running scene.</summary>
@@ -48,7 +51,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            Transform source = (original as GameObject ?? (original as Component).gameObject).transform;
+            Transform source = ObjectOf(original).transform;
             return Instantiate(original, source.position, source.rotation);
         }
 
@@ -61,7 +64,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var created = new List<GameObject>();
             Player.mBuildDepth++;
-            GameObject root = CloneTree(original as GameObject ?? (original as Component).gameObject, null, map, created);
+            GameObject root = CloneTree(ObjectOf(original), null, map, created);
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component c && !(c is Transform))

@@ -171,7 +171,6 @@ namespace UnityEngine
                 return false;
             }
             Vector3 direction = (end - start) / length;
-            bool found = false;
             foreach (Collider c in Player.LiveComponents<Collider>())
             {
                 Vector3 offset = start - c.transform.position;
@@ -185,10 +184,10 @@ namespace UnityEngine
                 float t = disc < 0 ? -1 : -b - (float)Math.Sqrt(disc);
                 if (t >= 0 && t <= length)
                 {
-                    found = true;
+                    return true;
                 }
             }
-            return found;
+            return false;
         }
 
         internal static void Clear()
