@@ -339,6 +339,7 @@ public class BossDron : CreatureBase
     public override void Die()
     {
         base.Die();
+        Steamworks.Instance.KillHunter();
         State = EState.Dead;
         
     }

@@ -178,7 +178,7 @@ public class Electric :  BaseBehaviour , ICreature {
 		// Health starts at 100, and explosives pass explosionPower (10000 by default), so one
 		// blast in radius takes it well below zero.
 		health -= damageValue;
-		if (health <= 0)
+		if (health <= 0 && State != EState.Dead)
 			Die ();
 		
 	}

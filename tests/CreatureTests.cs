@@ -128,6 +128,7 @@ public class CreatureTests : GameTest
         Assert.Equal(BossDron.EState.Dead, boss.State);
         Assert.Equal("Boss Dead", boss.name);
         Assert.Equal(1, PlayerPrefs.GetInt("Boss Dead"));
+        Assert.Equal(1, Stat("HUNTERS_KILLED"));
     }
 
     [Fact]
@@ -199,6 +200,8 @@ public class CreatureTests : GameTest
         trap.Damage(100f);
         Assert.Equal(Electric.EState.Dead, trap.State);
         Assert.False(trap.rigidbody.isKinematic);
+        Assert.Equal(1, Stat("BOTS_KILLED"));
+        trap.Damage(100f);
         Assert.Equal(1, Stat("BOTS_KILLED"));
     }
 
