@@ -315,6 +315,12 @@ public class TriggerSpeach : BaseBehaviour, ITriggerable
 				// Clearing the clip lets a later line with the same clip be seen as new.
 				AppRoot.Instance.MainHero.Speach.clip = null;
 			}
+			else if(mIsPause)
+			{
+				// The rest of the queue waits for UnPause.
+				State = EState.Pause;
+				mExitPauseState = EState.PlayStorySpeach;
+			}
 		}
 	}
 	#endregion

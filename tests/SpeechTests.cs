@@ -77,6 +77,31 @@ public class SpeechTests : GameTest
     }
 
     [Fact]
+    public void A_line_queued_in_a_horror_pause_waits_for_the_pause_to_end()
+    {
+        TriggerSpeach ts = null;
+        Level(() =>
+        {
+            Scenes.GameMusic();
+            ts = Speach(("Gate", new Vector3(0f, 0f, 5f), "StartHint"), ("Grave", new Vector3(0f, 0f, 15f), "Level1Line"));
+            TriggerHorror horror = new GameObject("Horror").AddComponent<TriggerHorror>();
+            horror.gameObjectName = "In";
+            horror.disableGameObjectName = "Out";
+            horror.activatingGameObject = new GameObject("Thing");
+            Scenes.Point(horror.gameObject, "In", new Vector3(0f, 0f, 10f));
+            Scenes.Point(horror.gameObject, "Out", new Vector3(0f, 0f, 30f));
+        });
+        Put(new Vector3(0f, 0f, 5f));
+        Put(new Vector3(0f, 0f, 10f));
+        Put(new Vector3(0f, 0f, 15f));
+        Assert.Equal(new[] { "Gate" }, Lines(3f));
+        Assert.Equal(TriggerSpeach.EState.Pause, ts.State);
+        Put(new Vector3(0f, 0f, 30f));
+        Assert.Equal(new[] { "Grave" }, Lines(0.1f));
+        Assert.True(MainHero.Speach.isPlaying);
+    }
+
+    [Fact]
     public void Random_remarks_come_after_idle_period_by_cumulative_weights_never_twice_running()
     {
         TriggerSpeach ts = null;
