@@ -10,7 +10,8 @@ using UnityEngine;
 /// The engine player's part: loads the first scene, runs frames of 0.02 s in real time, passes key
 /// presses on and prints a status line every simulated second (with the hero's subtitle while he
 /// speaks).
-/// Keys: any key skips the splash and the menu, space boosts, Escape (or end of input) quits.
+/// Keys: any key skips the splash and the menu, w/a/s/d steer the robot, f launches the harpoon, e
+/// starts or ends the hero's wait, space boosts, Escape (or end of input) quits.
 /// Options: --seconds N quits after N simulated seconds (end of input is then ignored, so input
 /// from /dev/null works); --fast runs without real-time pacing.
 /// </summary>
@@ -19,6 +20,22 @@ public static class Program
     private const int Escape = 27;
     private const int EndOfInput = -1;
 
+    /// <summary>Frames a steering key holds its axis: a held key repeats within them, so it steers smoothly.</summary>
+    private const int SteeringFrames = 30;
+
+    private static readonly Dictionary<int, (string axis, float value)> mSteeringKeys = new Dictionary<int, (string, float)>
+    {
+        { 'w', ("Vertical", 1f) }, { 's', ("Vertical", -1f) }, { 'a', ("Horizontal", -1f) }, { 'd', ("Horizontal", 1f) }
+    };
+
+    private static readonly Dictionary<int, string> mButtonKeys = new Dictionary<int, string>
+    {
+        { ' ', "Jump" }, { 'f', "Fire1" }, { 'e', "Fire2" }
+    };
+
+    private static readonly Dictionary<string, int> mAxisHeldUntil = new Dictionary<string, int>();
+
+    private static readonly int mRobotLayer = LayerMask.NameToLayer("Robot");
     private static readonly ConcurrentQueue<int> mKeys = new ConcurrentQueue<int>();
     private static HashSet<(Collider, Collider)> mContacts = new HashSet<(Collider, Collider)>();
 
@@ -46,7 +63,21 @@ public static class Program
                 if (key != EndOfInput)
                 {
                     pressed = true;
-                    EngineHost.PressKey(key == ' ' ? "Jump" : null);
+                    EngineHost.PressKey(mButtonKeys.GetValueOrDefault(key));
+                    (string axis, float value) steering;
+                    if (mSteeringKeys.TryGetValue(key, out steering))
+                    {
+                        EngineHost.SetAxis(steering.axis, steering.value);
+                        mAxisHeldUntil[steering.axis] = frame + SteeringFrames;
+                    }
+                }
+            }
+            foreach (KeyValuePair<string, int> held in new List<KeyValuePair<string, int>>(mAxisHeldUntil))
+            {
+                if (frame >= held.Value)
+                {
+                    EngineHost.SetAxis(held.Key, 0f);
+                    mAxisHeldUntil.Remove(held.Key);
                 }
             }
             StandInForControllers(pressed);
@@ -81,7 +112,8 @@ public static class Program
 
     /// <summary>
     /// The engine's collision detection, which the stand-in leaves to the host: solid spheres of
-    /// different bodies that start touching both get OnCollisionEnter.
+    /// different bodies that start touching both get OnCollisionEnter. As in the project's layer
+    /// matrix, the "Robot" layer (the robot and its harpoon) does not collide with itself.
     /// </summary>
     private static void SendCollisions()
     {
@@ -103,7 +135,8 @@ public static class Program
                 Rigidbody bodyA = a.attachedRigidbody;
                 Rigidbody bodyB = b.attachedRigidbody;
                 Vector3 between = b.transform.position - a.transform.position;
-                if ((bodyA == null && bodyB == null) || bodyA == bodyB || between.magnitude >= Radius(a) + Radius(b))
+                if ((bodyA == null && bodyB == null) || bodyA == bodyB || between.magnitude >= Radius(a) + Radius(b)
+                    || (a.gameObject.layer == mRobotLayer && b.gameObject.layer == mRobotLayer))
                 {
                     continue;
                 }

@@ -28,10 +28,11 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A current carries the robot off to the right; the hero, six units behind, follows it through
-    /// the current (losing control inside) and hears two lines; a mine the robot wakes homes on it
-    /// and shocks it; the hero breathes a little at an oxygen station and drowns when the 25 s of
-    /// oxygen are gone.
+    /// A current carries the robot off to the right unless the player steers it; the hero, six units
+    /// behind, follows it through the current (losing control inside) and hears two lines; he picks
+    /// up an oxygen balloon past the current; a loose crate lies ahead for the harpoon; a mine the
+    /// robot wakes homes on it and shocks it; the hero breathes a little at an oxygen station and
+    /// drowns when the 25 s of oxygen are gone.
     /// </summary>
     public static void BuildLevel1()
     {
@@ -42,6 +43,8 @@ public static class Scenes
         Hero(new Vector3(-6f, 0f, 0f), 25f);
         Robot(new Vector3(0.5f, 0f, 0f));
         Stream(new Vector3(2.5f, 0f, 0f), 2f, Vector3.right, 400f);
+        OxygenBaloon(new Vector3(6f, 0f, 0f), 0.1f);
+        Crate(new Vector3(10f, 0f, 0f));
         OxygenStation(new Vector3(6f, 0f, 0f), 0.1f);
         Mine(new Vector3(8.5f, 0f, 1.5f));
     }
@@ -115,7 +118,10 @@ public static class Scenes
         controller.forsage = Blank("Forsage");
 
         GameObject graphics = Child(hero, "Graphics");
-        graphics.AddComponent<Animator>();
+        Animator animator = graphics.AddComponent<Animator>();
+        EngineHost.ClipEvent(animator, "State", (int)EAnimState.Turn, 0.5f, "EndTurn");
+        EngineHost.ClipEvent(animator, "State", (int)EAnimState.StartPickingUp, 0.3f, "TakeInHand");
+        EngineHost.ClipEvent(animator, "State", (int)EAnimState.StartPickingUp, 0.6f, "FinishPicking");
         graphics.AddComponent<HeroAnimationSync>();
         Child(hero, "OxygenBaloon").AddComponent<OxygenHeroBaloon>().oxygenTime = oxygenTime;
         Child(hero, "Speach").AddComponent<AudioSource>();
@@ -125,12 +131,32 @@ public static class Scenes
         return hero;
     }
 
+    /// <summary>
+    /// The robot, with its harpoon: an arrow on the robot's layer (the two don't collide) with a
+    /// light body, a collider, the "Rope" line and the impact effects.
+    /// </summary>
     public static GameObject Robot(Vector3 position)
     {
         GameObject robot = Floating("Robot", position, 10f, 1f);
         robot.layer = LayerMask.NameToLayer("Robot");
         robot.AddComponent<SphereCollider>().radius = 0.5f;
-        robot.AddComponent<RobotController>();
+        RobotController controller = robot.AddComponent<RobotController>();
+        controller.garpoonArrowPrefab = EngineHost.Prefab("GarpoonArrow", arrow =>
+        {
+            arrow.layer = robot.layer;
+            Rigidbody body = arrow.AddComponent<Rigidbody>();
+            body.useGravity = false;
+            body.drag = 0.5f;
+            arrow.AddComponent<SphereCollider>().radius = 0.2f;
+            GarpoonArrow script = arrow.AddComponent<GarpoonArrow>();
+            script.sludgePrefab = Blank("Sludge");
+            script.impactChain = Blank("ImpactChain");
+            script.impactFish = Blank("ImpactFish");
+            script.impactMetal = Blank("ImpactMetal");
+            script.impactWood = Blank("ImpactWood");
+            script.impactStone = Blank("ImpactStone");
+            Child(arrow, "Rope").AddComponent<LineRenderer>();
+        });
         Child(robot, "Light").AddComponent<Light>();
         Child(robot, "LightSpot").AddComponent<Light>();
         GameObject log = Child(robot, "Log");
@@ -180,6 +206,25 @@ public static class Scenes
         stream.AddComponent<ParticleSystem>();
         stream.AddComponent<Stream>().forceMagnitude = forceMagnitude;
         return stream;
+    }
+
+    /// <summary>A loose crate floating in the water, for the harpoon to pull.</summary>
+    public static GameObject Crate(Vector3 position)
+    {
+        GameObject crate = Floating("Crate", position, 500f, 2f);
+        crate.AddComponent<SphereCollider>().radius = 0.5f;
+        return crate;
+    }
+
+    /// <summary>An oxygen balloon that the hero picks up: "OxygenBaloon" (trigger) under its root.</summary>
+    public static GameObject OxygenBaloon(Vector3 position, float oxygenValue)
+    {
+        GameObject root = new GameObject("Baloon");
+        GameObject baloon = Child(root, "OxygenBaloon");
+        baloon.transform.position = position;
+        Trigger(baloon, 0.3f);
+        baloon.AddComponent<OxygenBaloon>().oxygenValue = oxygenValue;
+        return baloon;
     }
 
     /// <summary>Pumps oxygen into a hero below the threshold inside its trigger (radius 1).</summary>

@@ -36,7 +36,7 @@ public static class Constants
     public const float HeroMaxWaitDistance = 10f;
     public const float HeroMinVelocityToReact = 2f;
 
-    public const float RobotDefaultPushForce = 30000f;
+    public const float RobotDefaultPushForce = 1500f;
     public const float RobotHarpoonDelay = 0.5f;
     public const float RobotShockTime = 3f;
     public const float RobotStreamPowerMultiplicator = 2f;

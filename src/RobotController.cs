@@ -2,8 +2,9 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// The robot on "Robot": its state and energy, the harpoon's pull, the hero's wait, the projector,
-/// and the pick-ups it touches (batteries, upgrades) and the hero hands it (treasures).
+/// The robot on "Robot", which the player steers: its state and energy, swimming by the axes, the
+/// harpoon ("Fire1") and its pull, the hero's wait ("Fire2"), the projector, and the pick-ups it
+/// touches (batteries, upgrades) and the hero hands it (treasures).
 /// </summary>
 public class RobotController : BaseBehaviour
 {
@@ -30,7 +31,15 @@ public class RobotController : BaseBehaviour
 
     public float pushForce = Constants.RobotDefaultPushForce;
 
+    public GameObject garpoonArrowPrefab;
+
+    public float garpoonLaunchForce = 500f;
+
     private GarpoonArrow mPulledArrow;
+
+    private GameObject mGarpoonArrow;
+
+    private Vector3 mSteeringDirection = Vector3.right;
 
     public EState State
     {
@@ -71,6 +80,28 @@ public class RobotController : BaseBehaviour
             {
                 State = EState.Sweem;
             }
+        }
+
+        if (State == EState.Sweem)
+        {
+            // The axes steer in the level plane: "Horizontal" along x, "Vertical" along z.
+            Vector3 direction = new Vector3(Input.GetAxis("Horizontal"), 0f, Input.GetAxis("Vertical"));
+            if (direction != Vector3.zero)
+            {
+                mSteeringDirection = direction.normalized;
+            }
+            rigidbody.AddForce(direction * pushForce * Time.deltaTime);
+
+            if (Input.GetButtonDown("Fire1") && mGarpoonArrow == null)
+            {
+                mGarpoonArrow = Instantiate(garpoonArrowPrefab, transform.position, Quaternion.LookRotation(mSteeringDirection, Vector3.up)) as GameObject;
+                mGarpoonArrow.rigidbody.AddForce(mSteeringDirection * garpoonLaunchForce);
+            }
+        }
+
+        if (Input.GetButtonDown("Fire2"))
+        {
+            ToggleHeroWait();
         }
 
         if (mPulledArrow != null)

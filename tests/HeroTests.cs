@@ -59,9 +59,9 @@ public class HeroTests : GameTest
         AssertMove(HeroMoveStates.Idle);
         Lead(-5f, 0.04f);
         AssertMove(HeroMoveStates.Turn);
-        Graphics.SendMessage("EndTurn");
+        EngineHost.Run(0.6f);
         Assert.Equal(-1f, Graphics.transform.localScale.x);
-        AssertMove(HeroMoveStates.Idle);
+        AssertMove(HeroMoveStates.FollowRobot);
         RobotCtl.ToggleHeroWait();
         Lead(-5f);
         AssertMove(HeroMoveStates.Wait);
@@ -87,13 +87,12 @@ public class HeroTests : GameTest
         string robotAction = null;
         RobotCtl.OnAction += (source, e) => robotAction = e.Info + " " + e.go.name;
         MainHero.OxygenLevel.Value = 0.5f;
+        MainHero.OxygenLevel.oxygenTime = 1e6f;
         for (int i = 1; i <= 3; i++)
         {
             Put(5f * i);
             AssertMove(HeroMoveStates.StartPickingUp);
-            Graphics.SendMessage("TakeInHand");
-            EngineHost.Frame();
-            Graphics.SendMessage("FinishPicking");
+            EngineHost.Run(0.6f);
             AssertMove(HeroMoveStates.Idle);
         }
         Assert.True(HeroCtl.mDynamiteCount == 1 && dynamite == null && baloon == null && gold == null);

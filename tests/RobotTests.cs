@@ -40,18 +40,72 @@ public class RobotTests : GameTest
 
     static GameObject Arrow()
     {
-        return (GameObject)Object.Instantiate(Prefab("GarpoonArrow", a =>
+        return (GameObject)Object.Instantiate(RobotCtl.garpoonArrowPrefab);
+    }
+
+    [Fact]
+    public void Axes_steer_the_robot_by_its_push_force_which_a_horror_lowers()
+    {
+        TriggerHorror horror = null;
+        Level(() =>
         {
-            GarpoonArrow g = a.AddComponent<GarpoonArrow>();
-            g.sludgePrefab = Scenes.Blank("Sludge");
-            g.impactChain = Scenes.Blank("Chain");
-            g.impactMetal = Scenes.Blank("Metal");
-            g.impactWood = Scenes.Blank("Wooden");
-            g.impactStone = Scenes.Blank("Dust");
-            a.AddComponent<Rigidbody>();
-            a.AddComponent<SphereCollider>();
-            Scenes.Child(a, "Rope").AddComponent<LineRenderer>();
-        }));
+            Scenes.GameMusic();
+            Scenes.SpeachSystem();
+            horror = new GameObject("Horror").AddComponent<TriggerHorror>();
+        });
+        SetAxis("Horizontal", 1f);
+        SetAxis("Vertical", 1f);
+        Run(1f);
+        Vector3 full = RobotCtl.transform.position - At(0.5f, 0f);
+        Assert.True(full.x > 0.5f);
+        Assert.Equal(full.x, full.z, 3);
+        horror.State = TriggerHorror.EState.EnterHorror;
+        Frame();
+        RobotCtl.rigidbody.velocity = Vector3.zero;
+        float x = RobotCtl.transform.position.x;
+        Run(1f);
+        Assert.InRange((RobotCtl.transform.position.x - x) / full.x, 0.4f, 0.42f);
+    }
+
+    [Fact]
+    public void Fire1_launches_one_harpoon_that_pulls_a_crate_to_the_robot()
+    {
+        GameObject crate = null;
+        Level(() => crate = Scenes.Crate(At(6f, 0f)));
+        PressKey("Fire1");
+        Run(0.3f);
+        PressKey("Fire1");
+        Frame();
+        GameObject arrow = Find("GarpoonArrow(Clone)");
+        Assert.True(arrow.transform.position.x > 1.5f && arrow.transform.position.z == 0f);
+        Assert.Single(Object.FindObjectsOfType(typeof(GarpoonArrow)));
+        Hit(arrow, crate);
+        Run(3f);
+        Assert.True(arrow == null && Vector3.Distance(crate.transform.position, RobotCtl.transform.position) <= 2f);
+    }
+
+    [Fact]
+    public void Fire2_starts_and_ends_the_heros_wait()
+    {
+        Level();
+        PressKey("Fire2");
+        Frame();
+        Assert.Equal(HeroMoveStates.Wait, MainHero.MoveState);
+        PressKey("Fire2");
+        Frame();
+        Assert.Equal(HeroMoveStates.Idle, MainHero.MoveState);
+    }
+
+    [Fact]
+    public void Shocked_robot_neither_swims_nor_launches()
+    {
+        Level();
+        RobotCtl.State = S.Shocked;
+        SetAxis("Horizontal", 1f);
+        PressKey("Fire1");
+        Run(1f);
+        Assert.Equal(At(0.5f, 0f), RobotCtl.transform.position);
+        Assert.Null(Find("GarpoonArrow(Clone)"));
     }
 
     [Fact]
@@ -102,7 +156,7 @@ public class RobotTests : GameTest
             Frame();
             Assert.True(arrow == null && RobotCtl.State == S.Sweem);
         }
-        foreach (string impact in new[] { "Metal", "Wooden", "Dust", "Sludge", "Chain" })
+        foreach (string impact in new[] { "ImpactMetal", "ImpactWood", "ImpactStone", "Sludge", "ImpactChain" })
         {
             Assert.NotNull(Find(impact + "(Clone)"));
         }

@@ -225,13 +225,13 @@ public class TriggerTests : GameTest
         Assert.InRange(robot.DirectedLight.intensity, 0.001f, 0.02f);
         Assert.Equal(0f, AppRoot.Instance.MusicModel.Volume);
         Assert.Equal(20000f, HeroCtl.pushForce);
-        Assert.Equal(12000f, RobotCtl.pushForce);
+        Assert.Equal(600f, RobotCtl.pushForce);
         Assert.Equal(TriggerSpeach.EState.Pause, AppRoot.Instance.SpeachSystemModel.TriggerSpeachComponent.State);
         Assert.False(thing.activeSelf);
         Put(Q, 0.1f);
         Assert.Equal(0.6f, AppRoot.Instance.MusicModel.Volume);
         Assert.Equal(40000f, HeroCtl.pushForce);
-        Assert.Equal(30000f, RobotCtl.pushForce);
+        Assert.Equal(1500f, RobotCtl.pushForce);
         Assert.Equal(TriggerSpeach.EState.Idle, AppRoot.Instance.SpeachSystemModel.TriggerSpeachComponent.State);
         Assert.True(thing.activeSelf);
         MainHero.OxygenLevel.oxygenTime = 1000f;

@@ -1,4 +1,4 @@
-// Stand-in for the engine: the host's side of the player (scene registry, prefabs, frames, input).
+// Stand-in for the engine: the host's side of the player (scene registry, prefabs, frames, input, clip events).
 using System;
 
 namespace UnityEngine
@@ -47,7 +47,22 @@ namespace UnityEngine
             Player.PressKey(button);
         }
 
-        /// <summary>Back to a blank engine: every object destroyed, scenes, prefabs, time, input cleared.</summary>
+        /// <summary>Input.GetAxis(name) answers `value` from now on, as a held stick or key.</summary>
+        public static void SetAxis(string name, float value)
+        {
+            Player.mAxes[name] = value;
+        }
+
+        /// <summary>
+        /// A clip event: each time the integer `parameter` takes `value`, `function` is sent to the
+        /// animator's object once it has kept that value for `seconds`.
+        /// </summary>
+        public static void ClipEvent(Animator animator, string parameter, int value, float seconds, string function)
+        {
+            animator.mEvents.Add((parameter, value, seconds, function));
+        }
+
+        /// <summary>Back to a blank engine: every object destroyed, scenes, prefabs, time, input and axes cleared.</summary>
         public static void Reset()
         {
             Player.Reset();

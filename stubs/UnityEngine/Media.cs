@@ -56,14 +56,45 @@ namespace UnityEngine
         public bool IsName(string name) { return mName == name; }
     }
 
-    /// <summary>No controllers: the host plays the states the controller would reach.</summary>
+    /// <summary>
+    /// No controllers: the host plays the states the controller would reach, and declares the clip
+    /// events (EngineHost.ClipEvent) that the frame loop sends.
+    /// </summary>
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, int> mIntegers = new Dictionary<string, int>();
+        private readonly Dictionary<string, double> mSetAt = new Dictionary<string, double>();
+        private readonly HashSet<int> mSent = new HashSet<int>();
+        internal List<(string parameter, int value, float seconds, string function)> mEvents = new List<(string, int, float, string)>();
         private string mState;
 
         public int GetInteger(string name) { return mIntegers.GetValueOrDefault(name); }
-        public void SetInteger(string name, int value) { mIntegers[name] = value; }
+
+        public void SetInteger(string name, int value)
+        {
+            int old;
+            if (!mIntegers.TryGetValue(name, out old) || old != value)
+            {
+                mSetAt[name] = Player.mTime;
+                mSent.RemoveWhere(i => mEvents[i].parameter == name);
+            }
+            mIntegers[name] = value;
+        }
+
+        /// <summary>Sends the events that are due, each once while its parameter keeps the value.</summary>
+        internal void PlayEvents()
+        {
+            for (int i = 0; i < mEvents.Count && enabled; i++)
+            {
+                var e = mEvents[i];
+                int value;
+                if (mIntegers.TryGetValue(e.parameter, out value) && value == e.value
+                    && Player.mTime - mSetAt[e.parameter] >= e.seconds - 1e-6 && mSent.Add(i))
+                {
+                    gameObject.SendMessage(e.function);
+                }
+            }
+        }
 
         /// <summary>Afterwards GetCurrentAnimatorStateInfo(0).IsName(stateName) is true.</summary>
         public void Play(string stateName) { mState = stateName; }

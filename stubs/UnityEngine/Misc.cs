@@ -51,10 +51,15 @@ namespace UnityEngine
         public static void DeleteAll() { mValues.Clear(); }
     }
 
-    /// <summary>Keys exist only as pressed by Player.PressKey, for one frame.</summary>
+    /// <summary>Keys exist only as pressed by Player.PressKey, for one frame; axes hold what the host set.</summary>
     public static class Input
     {
         public static bool anyKeyDown { get { return Player.mAnyKeyDown; } }
+
+        public static float GetAxis(string axisName)
+        {
+            return Player.mAxes.GetValueOrDefault(axisName);
+        }
 
         public static bool GetButtonDown(string buttonName)
         {

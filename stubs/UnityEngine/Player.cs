@@ -42,6 +42,7 @@ namespace UnityEngine
         internal static string mButtonDown;
         private static bool mNextAnyKey;
         private static string mNextButton;
+        internal static readonly Dictionary<string, float> mAxes = new Dictionary<string, float>();
 
         internal static void RegisterScene(int index, string name, Action build)
         {
@@ -76,6 +77,7 @@ namespace UnityEngine
                 Pass("Start");
                 Pass("Update");
                 LiveComponents<NavMeshAgent>().ForEach(agent => agent.Move());
+                LiveComponents<Animator>().ForEach(animator => animator.PlayEvents());
                 RunInvokes();
                 RunCoroutines();
                 ProcessDestroys();
@@ -123,6 +125,7 @@ namespace UnityEngine
             mPendingDestroy.Clear();
             mInvokes.Clear();
             mCoroutines.Clear();
+            mAxes.Clear();
             Physics.Clear();
             PlayerPrefs.DeleteAll();
             Random.seed = 0;
