@@ -97,9 +97,7 @@ public class FlowTests : GameTest
             battery.AddComponent<SphereCollider>().isTrigger = true;
             battery.AddComponent<RobotBattery>();
             Tagged("OxygenTime,5", "Upgrade", atRobot).AddComponent<SphereCollider>().isTrigger = true;
-            GameObject baloon = Scenes.Child(new GameObject("Baloon"), "OxygenBaloon");
-            baloon.AddComponent<SphereCollider>().isTrigger = true;
-            baloon.AddComponent<OxygenBaloon>().oxygenValue = 0.1f;
+            Scenes.OxygenBaloon(Vector3.zero, 0.1f);
         }, 2);
         EngineHost.Frame();
         HeroCtl.FindComponentInTree("Graphics").SendMessage("TakeInHand");

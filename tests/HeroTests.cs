@@ -79,8 +79,7 @@ public class HeroTests : GameTest
         Level(() =>
         {
             dynamite = Body(Constants.DynamiteName, Vector3.forward * 5f, null, true);
-            baloon = new GameObject("Baloon");
-            Body("OxygenBaloon", Vector3.forward * 10f, baloon, true).AddComponent<OxygenBaloon>().oxygenValue = 0.3f;
+            baloon = Scenes.OxygenBaloon(Vector3.forward * 10f, 0.3f);
             gold = Body("Gold", Vector3.forward * 15f, null, true);
             gold.tag = "Thresure";
         });
