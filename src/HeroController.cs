@@ -302,7 +302,11 @@ public class HeroController : BaseBehaviour, IHideble
                 // again, and does not restart the timer.
                 if (mCurrentHealthState == EHealthState.Normal || mCurrentHealthState == EHealthState.EnteringNormal)
                 {
-                    mNormalPushForce = pushForce;
+                    // While recovering, pushForce is still on its way back to the saved value.
+                    if (mCurrentHealthState == EHealthState.Normal)
+                    {
+                        mNormalPushForce = pushForce;
+                    }
                     mNormalOxygenCapacity = mOxygenBaloon.oxygenTime;
 
                     // Poison halves the oxygen time. For example, 60 becomes 30.
@@ -410,7 +414,7 @@ public class HeroController : BaseBehaviour, IHideble
                         if (
                             UtilFindInTree(contact.otherCollider.gameObject, Constants.DynamiteFiring) == null)
                         {
-                            GameObject manyDynamites = Instantiate(dynamitePrefab, collision.contacts[0].point,
+                            GameObject manyDynamites = Instantiate(dynamitePrefab, contact.point,
                                 Quaternion.identity) as GameObject;
                             manyDynamites.name = Constants.DynamiteFiring;
                             manyDynamites.transform.parent = contact.otherCollider.transform;

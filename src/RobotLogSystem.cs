@@ -114,11 +114,11 @@ public class RobotLogSystem : BaseBehaviour {
                 mTimer = 0.0f;
             }
 
-            // Display jumps straight to full colour and drops the queued head if it was fading in
-            // or showing.
+            // Display jumps straight to full colour and drops the queued head if it was fading in,
+            // showing or fading out.
             if (value == EState.Display)
             {
-                if (State == EState.FadeIn || State == EState.Show || State == EState.Show)
+                if (State == EState.FadeIn || State == EState.Show || State == EState.FadeOut)
                 {
                     if (mLogs.Count > 0)
                     {

@@ -15,7 +15,7 @@ public class Timer : BaseBehaviour {
 	protected override void GameUpdate () {
 		base.GameUpdate ();
 
-	    if (Time.time > 99.0f)
+	    if (Time.time > 99.5f)
         {
 	        mTextMesh.text = Time.time.ToString("000");
 	    }

@@ -16,7 +16,7 @@ public class Zoo : BaseBehaviour {
 		foreach (Transform fish in artifactFishes) {
 			int fishCount = PlayerPrefs.GetInt(fish.name + " Dead", 0);
 			for(int i = 0; i < fishCount; i++){
-				int placeId = UnityEngine.Random.Range(0, zooLength - 1);
+				int placeId = UnityEngine.Random.Range(0, zooLength);
 				Instantiate(fish, transform.GetChild(placeId).position, Quaternion.identity);
 			}
 		}
