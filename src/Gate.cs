@@ -24,9 +24,6 @@ public class Gate : BaseBehaviour {
 			// Each frame covers moveSpeed*dt of the remaining distance: 10*0.02 = 20%. The open
 			// point uses the current forward.
 			transform.position = Vector3.Lerp(transform.position, mStartPoint - openDistance * transform.forward, moveSpeed * Time.deltaTime);
-			
-			// Sent every frame while open, not once.
-			ActionNotify("Open", null);
 		}
 		else
 		{
@@ -41,6 +38,12 @@ public class Gate : BaseBehaviour {
 	{
 		// A toggle, so a second trigger closes the gate again.
 		mOpened = !mOpened;
+		
+		// Sent once, when the gate opens.
+		if(mOpened)
+		{
+			ActionNotify("Open", null);
+		}
 		
 		audio.Play();
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Destroys itself after the longer of the particle time and the audio clip length.
+/// Destroys itself after the longer of the particle duration and the audio clip length.
 /// </summary>
 public class InteractionEffect : BaseBehaviour {
 
@@ -12,7 +12,7 @@ public class InteractionEffect : BaseBehaviour {
 		float audioLifetime = 0;
 
 		if(particleSystem != null){
-			particleLifetime = particleSystem.time;
+			particleLifetime = particleSystem.duration;
 		} 
 		if(audio != null){
 			// Needs a clip whenever an AudioSource is present.

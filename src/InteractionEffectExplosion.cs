@@ -55,10 +55,13 @@ public class InteractionEffectExplosion : InteractionEffect {
 	public EState State{
 		get{ return mCurrentState;}
 		set{
-			// Entering Shake restarts the timer.
+			// Entering Shake restarts the timer and keeps the rest position, which Calm restores.
 			if(value == EState.Shake){
 				mShakeTimer = 0;
 				mCameraInitialPosition = Camera.main.transform.localPosition;
+			}
+			else if(value == EState.Calm){
+				Camera.main.transform.localPosition = mCameraInitialPosition;
 			}
 
 			mCurrentState = value;

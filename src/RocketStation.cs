@@ -88,8 +88,8 @@ public class RocketStation : BaseBehaviour {
 			//вектором прицеливания и вектором положения Героя
 			if(Vector3.Distance(transform.position, AppRoot.Instance.MainHero.position) < mShootingRadius){
 				Vector3 direction = (AppRoot.Instance.MainHero.position - transform.position).normalized;
-				// Hero bearing relative to the turret's facing, in degrees.
-				float angle = transform.rotation.eulerAngles.y + 180 - Quaternion.LookRotation(Vector3.down, direction).eulerAngles.y;
+				// Hero bearing relative to the turret's facing, in degrees, wrapped into [0, 360).
+				float angle = Mathf.Repeat(transform.rotation.eulerAngles.y + 180 - Quaternion.LookRotation(Vector3.down, direction).eulerAngles.y, 360f);
 
 				int layerMask = 1 << LayerMask.NameToLayer("LevelCollider");
 

@@ -12,6 +12,9 @@ public class Steamworks : MonoBehaviour
 
     private string mStatus;
 
+    // Seconds since launch already added to PlayingTime.
+    private float mCountedTime;
+
     public static ManagedSteam.Steam SteamInterface { get; private set; }
 
     void OnLevelWasLoaded(int level)
@@ -268,11 +271,12 @@ public class Steamworks : MonoBehaviour
 
     void HandleLeaderboardFindResult(CallbackStructures.LeaderboardFindResult value, bool ioFailure)
     {
-        // Total = stored seconds + seconds since launch. For example, 3600 stored plus 600.7 now
-        // is saved as 4200.7 and uploaded as 4200.
+        // Total = stored seconds + seconds since launch not yet stored. For example, 3600 stored
+        // plus 600.7 now is saved as 4200.7 and uploaded as 4200.
         float prevTime = PlayerPrefs.GetFloat("PlayingTime", 0f);
-        float allTime = prevTime + Time.realtimeSinceStartup;
+        float allTime = prevTime + Time.realtimeSinceStartup - mCountedTime;
         PlayerPrefs.SetFloat("PlayingTime", allTime);
+        mCountedTime = Time.realtimeSinceStartup;
         
         // ForceUpdate replaces the stored score even when the new one is lower; the one-element
         // array is the zeroed score detail.
@@ -308,9 +312,9 @@ public class Steamworks : MonoBehaviour
 
     void OnApplicationQuit()
     {
-        // Adds this session's seconds to PlayingTime before Steam is released.
+        // Adds this session's seconds not yet stored to PlayingTime before Steam is released.
         float prevTime = PlayerPrefs.GetFloat("PlayingTime", 0f);
-        float allTime = prevTime + Time.realtimeSinceStartup;
+        float allTime = prevTime + Time.realtimeSinceStartup - mCountedTime;
         PlayerPrefs.SetFloat("PlayingTime", allTime);
 
         Cleanup();

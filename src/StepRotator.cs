@@ -24,9 +24,10 @@ public class StepRotator : BaseBehaviour {
 	protected override void Start () {
 		base.Start ();
 
-		// With several axes set, the last one checked wins: Z over Y over X.
+		// With several axes set, the last one checked wins: Z over Y over X. X turns about the
+		// object's own X axis, which stays right past a pitch of 90, where Euler angles flip.
 		if(X){
-			mTargetRotation = Quaternion.Euler(transform.rotation.eulerAngles.x + deltaAngle, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z);
+			mTargetRotation = transform.rotation * Quaternion.Euler(deltaAngle, 0f, 0f);
 		} 
 		if(Y){
 			mTargetRotation = Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y + deltaAngle , transform.rotation.eulerAngles.z);
@@ -63,7 +64,7 @@ public class StepRotator : BaseBehaviour {
 			if(value == EState.Rotate){
 
 				if(X){
-					mTargetRotation = Quaternion.Euler(transform.rotation.eulerAngles.x + deltaAngle, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z);
+					mTargetRotation = transform.rotation * Quaternion.Euler(deltaAngle, 0f, 0f);
 				} 
 				if(Y){
 					mTargetRotation = Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y + deltaAngle , transform.rotation.eulerAngles.z);

@@ -98,6 +98,12 @@ public class Tooltip : BaseBehaviour
 		if(e.Iteraction == HumanIteractionArgs.EIteractions.ChangeLanguage)
 		{
 			SetLanguage();
+			// A line still rolling starts again from its first character in the new language.
+			if(State == EState.ShowingText)
+			{
+				mDisplayingChar = 1;
+				mCurrentCharIndex = description[mCurrentTextIndex][0] - Constants.SubtitlesASCIIShift;
+			}
 		}
 	}
 	

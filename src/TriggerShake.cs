@@ -11,11 +11,15 @@ public class TriggerShake : TriggerBase
 		}
 		set
 		{
-			// The rest position is captured on entering Shake and restored on Calm.
+			// The rest position is captured on entering Shake from Calm and restored on Calm; a
+			// re-entry while shaking only restarts the timer.
 			if(value == EState.Shake)
 			{
 				mShakeTimer = 0.0f;
-				mCameraInitialPosition = Camera.main.transform.localPosition;
+				if(mCurrentState != EState.Shake)
+				{
+					mCameraInitialPosition = Camera.main.transform.localPosition;
+				}
 			}
 			else if(value == EState.Calm)
 			{

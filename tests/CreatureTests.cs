@@ -97,6 +97,9 @@ public class CreatureTests : GameTest
         Assert.Equal(BossDron.EState.Fear, boss.State);
         EngineHost.Run(0.2f);
         Assert.Equal(BossDron.EState.Sweem, boss.State);
+        boss.Fear();
+        EngineHost.Run(1f);
+        Assert.Equal(BossDron.EState.Fear, boss.State);
         boss.Damage(100f);
         EngineHost.Run(0.1f);
         Assert.Equal(BossDron.EState.Dead, boss.State);

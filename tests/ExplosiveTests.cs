@@ -126,6 +126,8 @@ public class ExplosiveTests : GameTest
         platform.Play("RocketActivated");
         EngineHost.Frame();
         Assert.Equal(RocketStation.EState.Activated, rs.State);
+        Put(new Vector3(-4f, 0f, 8f));
+        Assert.Equal(RocketStation.EState.Activated, rs.State);
         for (int i = 0; i < 105; i++)
         {
             MainHero.transform.position = new Vector3(2f + i % 2 * 0.1f, 0f, 4f);
@@ -186,7 +188,7 @@ public class ExplosiveTests : GameTest
         Level(() =>
         {
             plain = new GameObject("Plain");
-            plain.AddComponent<ParticleSystem>().time = 2f;
+            plain.AddComponent<ParticleSystem>().duration = 2f;
             plain.AddComponent<AudioSource>().clip = Scenes.Clip("Plain", 1f);
             plain.AddComponent<InteractionEffect>();
             delayed = new GameObject("Delayed");
@@ -201,10 +203,11 @@ public class ExplosiveTests : GameTest
         });
         EngineHost.Run(0.9f);
         Assert.False(delayed.audio.isPlaying);
+        Assert.InRange(Camera.main.transform.position.x, 0.4f, 0.47f);
         EngineHost.Run(0.2f);
         Assert.True(delayed.audio.isPlaying && plain != null);
         Assert.Equal(InteractionEffectExplosion.EState.Calm, blast.State);
-        Assert.InRange(Camera.main.transform.position.x, 0.49f, 0.52f);
+        Assert.Equal(new Vector3(0f, 10f, 0f), Camera.main.transform.position);
         EngineHost.Run(1f);
         Assert.True(plain == null && delayed == null);
         EngineHost.Run(2.8f);

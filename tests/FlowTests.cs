@@ -132,7 +132,7 @@ public class FlowTests : GameTest
         Assert.Equal(total, PlayerPrefs.GetFloat("PlayingTime"), 3);
         Assert.Equal((int)total, Stats.GetLeaderboardScore("Game Time"));
         Steamworks.Instance.gameObject.SendMessage("OnApplicationQuit");
-        Assert.Equal(total + Time.realtimeSinceStartup, PlayerPrefs.GetFloat("PlayingTime"), 3);
+        Assert.Equal(100f + Time.realtimeSinceStartup, PlayerPrefs.GetFloat("PlayingTime"), 3);
     }
 
     [Fact]

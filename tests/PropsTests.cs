@@ -46,12 +46,12 @@ public class PropsTests : GameTest
         box.rigidbody.isKinematic = false;
         lever.SendMessage("OnTriggerEnter", box.collider);
         EngineHost.Run(1f);
-        Assert.True(lever.audio.isPlaying && gate.audio.isPlaying && opens >= 49);
+        Assert.True(lever.audio.isPlaying && gate.audio.isPlaying && opens == 1);
         Assert.InRange(lever.transform.eulerAngles.y, 7f, 9f);
         Assert.True(Vector3.Distance(gate.transform.position, At - 5f * gate.transform.forward) < 0.1f);
         lever.SendMessage("OnTriggerEnter", box.collider);
         EngineHost.Run(2f);
-        Assert.True(Quaternion.Angle(lever.transform.rotation, Quaternion.identity) < 0.5f && gate.transform.position == At);
+        Assert.True(Quaternion.Angle(lever.transform.rotation, Quaternion.identity) < 0.5f && gate.transform.position == At && opens == 1);
     }
 
     [Fact]
@@ -121,7 +121,7 @@ public class PropsTests : GameTest
     {
         Vector3[] axes = { Vector3.right, Vector3.up, Vector3.forward };
         LoopRotator[] loops = new LoopRotator[3];
-        StepRotator step = null;
+        StepRotator step = null, pitch = null;
         Level(delegate
         {
             for (int i = 0; i < 3; i++)
@@ -133,6 +133,9 @@ public class PropsTests : GameTest
             }
             step = Add<StepRotator>("Step");
             step.Y = true;
+            pitch = Add<StepRotator>("Pitch");
+            pitch.X = true;
+            pitch.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         });
         EngineHost.Run(0.48f);
         for (int i = 0; i < 3; i++)
@@ -143,7 +146,8 @@ public class PropsTests : GameTest
         {
             EngineHost.Run(1.6f);
             Assert.True(step.State == 0 && Quaternion.Angle(step.transform.rotation, Quaternion.Euler(axes[1] * 90f * k)) < 0.01f);
-            step.State = StepRotator.EState.Rotate;
+            Assert.True(Quaternion.Angle(pitch.transform.rotation, Quaternion.Euler(90f + 90f * k, 0f, 0f)) < 0.01f);
+            step.State = pitch.State = StepRotator.EState.Rotate;
         }
     }
 

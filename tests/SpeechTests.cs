@@ -206,6 +206,9 @@ public class SpeechTests : GameTest
         List<string> next = Seen(() => text.text, 10.5f);
         Assert.Equal(((char)(AppRoot.Instance.GetTranslatedString("StartHint")[0] - Constants.SubtitlesASCIIShift)).ToString(), next[1]);
         Assert.Equal("C", next[next.IndexOf("Следуй за роботом") + 1]);
+        EngineHost.Run(4f);
+        AppRoot.Instance.Language = ELanguage.ENG;
+        Assert.Contains("Follow the robot", Seen(() => text.text, 4f));
     }
 
     [Fact]

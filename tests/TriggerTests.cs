@@ -254,6 +254,8 @@ public class TriggerTests : GameTest
         zoom.speed = 10f;
         Put(P);
         Assert.Equal(new Vector3(1f, 10f, 0.5f), camera.localPosition);
+        Put(Vector3.zero);
+        Put(P);
         EngineHost.Run(0.2f);
         Assert.Equal(new Vector3(0f, 10f, 0f), camera.localPosition);
         Put(Q, 1f);

@@ -38,6 +38,12 @@ namespace UnityEngine
             return Math.Abs(value);
         }
 
+        /// <summary>value wrapped into [0, length).</summary>
+        public static float Repeat(float value, float length)
+        {
+            return value - MathF.Floor(value / length) * length;
+        }
+
         public static int Max(int a, int b)
         {
             return a > b ? a : b;

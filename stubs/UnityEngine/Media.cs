@@ -201,8 +201,8 @@ namespace UnityEngine
 
         private List<Particle> mParticles = new List<Particle>();
 
-        /// <summary>The effect's length as the scripts read it: a plain value, 0 unless set.</summary>
-        public float time { get; set; }
+        /// <summary>The effect's length: a plain value, 0 unless the host sets it.</summary>
+        public float duration { get; set; }
         public int particleCount { get { return mParticles.Count; } }
 
         public void Emit(int count)
