@@ -124,11 +124,11 @@ public class Electric :  BaseBehaviour , ICreature {
         {
             AppRoot.Instance.MainHero.HeroControllerComponent.HealthState = HeroController.EHealthState.EnteringPoisoned;
             mAnimator.SetInteger("State", 2);
-            GameObject tmp = Instantiate(shockEffect, transform.position, Quaternion.identity) as GameObject;
-            GameObject tmpStunning = Instantiate(stunning) as GameObject;
-            tmpStunning.transform.parent = AppRoot.Instance.MainHero.transform;
-            tmpStunning.transform.localPosition = Vector3.zero;
-            tmpStunning.name = "Stunning";
+            Instantiate(shockEffect, transform.position, Quaternion.identity);
+            GameObject stunningGo = Instantiate(stunning) as GameObject;
+            stunningGo.transform.parent = AppRoot.Instance.MainHero.transform;
+            stunningGo.transform.localPosition = Vector3.zero;
+            stunningGo.name = "Stunning";
         }
     }
 	
@@ -189,7 +189,7 @@ public class Electric :  BaseBehaviour , ICreature {
 		if (State == EState.Enabled || State == EState.Enabling)
 		{
 			State = EState.Overloaded;
-            GameObject tmp = Instantiate(damaged, transform.position, Quaternion.identity) as GameObject;
+            Instantiate(damaged, transform.position, Quaternion.identity);
             mAnimator.SetInteger("State", 3);
 		}
     }

@@ -14,10 +14,10 @@ public class ElectricBlue : Electric
         AppRoot.Instance.HeroRobot.Log.AddLog(AppRoot.Instance.GetTranslatedString("Oxygen") + (heroDeltaOxygen * 100f).ToString("0") + "%");
 
         mAnimator.SetInteger("State", 2);
-        GameObject tmp = Instantiate(shockEffect, transform.position, Quaternion.identity) as GameObject;
-        GameObject tmpStunning = Instantiate(stunning) as GameObject;
-        tmpStunning.transform.parent = AppRoot.Instance.MainHero.transform;
-        tmpStunning.transform.localPosition = Vector3.zero;
-        tmpStunning.name = "Stunning";
+        Instantiate(shockEffect, transform.position, Quaternion.identity);
+        GameObject stunningGo = Instantiate(stunning) as GameObject;
+        stunningGo.transform.parent = AppRoot.Instance.MainHero.transform;
+        stunningGo.transform.localPosition = Vector3.zero;
+        stunningGo.name = "Stunning";
     }	
 }

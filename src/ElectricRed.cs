@@ -9,10 +9,10 @@ public class ElectricRed : Electric
 	{		
 		AppRoot.Instance.MainHero.Die();
 		mAnimator.SetInteger("State", 2);
-        GameObject tmp = Instantiate(shockEffect, transform.position, Quaternion.identity) as GameObject;
-        GameObject tmpStunning = Instantiate(stunning) as GameObject;
-        tmpStunning.transform.parent = AppRoot.Instance.MainHero.transform;
-        tmpStunning.transform.localPosition = Vector3.zero;
-        tmpStunning.name = "Stunning";
+        Instantiate(shockEffect, transform.position, Quaternion.identity);
+        GameObject stunningGo = Instantiate(stunning) as GameObject;
+        stunningGo.transform.parent = AppRoot.Instance.MainHero.transform;
+        stunningGo.transform.localPosition = Vector3.zero;
+        stunningGo.name = "Stunning";
     }	
 }

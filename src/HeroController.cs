@@ -116,9 +116,9 @@ public class HeroController : BaseBehaviour, IHideble
             // oxygen cost is still paid.
             rigidbody.AddForce(rigidbody.velocity.normalized * Constants.HeroForsagePower);
 
-            GameObject batteries = Instantiate(forsage) as GameObject;
-            batteries.transform.parent = transform;
-            batteries.transform.localPosition = Vector3.zero;
+            GameObject forsageGo = Instantiate(forsage) as GameObject;
+            forsageGo.transform.parent = transform;
+            forsageGo.transform.localPosition = Vector3.zero;
 
             AppRoot.Instance.MainHero.OxygenLevel.Value -= Constants.HeroForsageOxygen;
         }
@@ -414,12 +414,12 @@ public class HeroController : BaseBehaviour, IHideble
                         if (
                             UtilFindInTree(contact.otherCollider.gameObject, Constants.DynamiteFiring) == null)
                         {
-                            GameObject manyDynamites = Instantiate(dynamitePrefab, contact.point,
+                            GameObject dynamiteGo = Instantiate(dynamitePrefab, contact.point,
                                 Quaternion.identity) as GameObject;
-                            manyDynamites.name = Constants.DynamiteFiring;
-                            manyDynamites.transform.parent = contact.otherCollider.transform;
-                            Dynamite dyn = manyDynamites.GetComponent(typeof(Dynamite)) as Dynamite;
-                            dyn.State = Dynamite.EState.Firing;
+                            dynamiteGo.name = Constants.DynamiteFiring;
+                            dynamiteGo.transform.parent = contact.otherCollider.transform;
+                            Dynamite dynamite = dynamiteGo.GetComponent(typeof(Dynamite)) as Dynamite;
+                            dynamite.State = Dynamite.EState.Firing;
                             mDynamiteCount--;
 
                             ActionNotify("ExplodeDynamite");
