@@ -11,7 +11,7 @@ public class BoxPiece : BaseBehaviour {
 
 	private float destroyTimer;
 	private GameObject mDust;
-	private SpriteRenderer sr;
+	private SpriteRenderer mSpriteRenderer;
 
 	public void OnEnable(){
 		// Every enable schedules another call, so a re-enabled piece can run Destroying again.
@@ -22,7 +22,7 @@ public class BoxPiece : BaseBehaviour {
 		mDust = FindComponentInTree("Dust");
 		mDust.renderer.sortingOrder = 7;
 		// Fetched here rather than in Start, so GameUpdate only needs it once Destroying has run.
-		sr = GetComponent(typeof(SpriteRenderer)) as SpriteRenderer;
+		mSpriteRenderer = GetComponent(typeof(SpriteRenderer)) as SpriteRenderer;
 		mDust.SetActive(true);
 		State = EState.Destroying;
 	}
@@ -34,7 +34,7 @@ public class BoxPiece : BaseBehaviour {
 			destroyTimer += Time.deltaTime;
 			// Eases toward transparent black, and the object is removed at
 			// DestructableSelfDestroyTime whatever the colour.
-			sr.color = Color.Lerp(sr.color, new Color(0f, 0, 0f, 0f), Constants.DestructableFadeoutSpeed * Time.deltaTime);
+			mSpriteRenderer.color = Color.Lerp(mSpriteRenderer.color, new Color(0f, 0, 0f, 0f), Constants.DestructableFadeoutSpeed * Time.deltaTime);
 
 			if(destroyTimer > Constants.DestructableSelfDestroyTime){
 				Destroy(gameObject);

@@ -21,8 +21,8 @@ public class Explosive : BaseBehaviour {
 			if(Vector3.Distance(transform.position, electricGo.transform.position) < destroyRadius)
 			{
                 // Every entry in the list must carry an ICreature component and a Rigidbody.
-                ICreature ac = (ICreature)electricGo.GetComponent(typeof(ICreature));
-                ac.Damage(explosionPower);
+                ICreature creature = (ICreature)electricGo.GetComponent(typeof(ICreature));
+                creature.Damage(explosionPower);
 
 				electricGo.rigidbody.AddExplosionForce(explosionPower, transform.position, destroyRadius);
 			}			
@@ -38,8 +38,8 @@ public class Explosive : BaseBehaviour {
 		{
 			if(Vector3.Distance(transform.position, droneGo.transform.position) < destroyRadius)
 			{
-                ICreature ac = (ICreature)droneGo.GetComponent(typeof(ICreature));
-                ac.Damage(explosionPower);
+                ICreature creature = (ICreature)droneGo.GetComponent(typeof(ICreature));
+                creature.Damage(explosionPower);
 
 				droneGo.rigidbody.AddExplosionForce(explosionPower, transform.position, destroyRadius);
 			}
@@ -57,8 +57,8 @@ public class Explosive : BaseBehaviour {
 			{
                 // Damage runs before the push, so a trap killed here is already non-kinematic when
                 // the force is applied.
-                ICreature ac = (ICreature)actorGo.GetComponent(typeof(ICreature));
-                ac.Damage(explosionPower);
+                ICreature creature = (ICreature)actorGo.GetComponent(typeof(ICreature));
+                creature.Damage(explosionPower);
 				actorGo.rigidbody.AddExplosionForce(explosionPower, transform.position, destroyRadius);
 			}
 		}
@@ -114,7 +114,7 @@ public class Explosive : BaseBehaviour {
                     navMeshObstacle.enabled = false;
 				}
 				
-				List<Transform> peaces = new List<Transform>();
+				List<Transform> pieces = new List<Transform>();
 				
 				foreach(Transform childWall in wallGo.transform)
 				{
@@ -125,16 +125,16 @@ public class Explosive : BaseBehaviour {
 						childWall.rigidbody.isKinematic = false;
 						childWall.rigidbody.AddExplosionForce(explosionPower, transform.position, destroyRadius);
 						childWall.name = wallGo.name + " peace";
-						peaces.Add(childWall);
+						pieces.Add(childWall);
                     }
                 }
                 
                 // Detached in a second loop because reparenting while enumerating changes the
                 // children being walked. Detaching also keeps the pieces alive through
                 // Destroy(wallGo).
-                foreach (Transform peace in peaces)
+                foreach (Transform piece in pieces)
                 {
-                	peace.parent = null;
+                	piece.parent = null;
                 }
                 
                 Destroy(wallGo);
@@ -149,14 +149,14 @@ public class Explosive : BaseBehaviour {
 	{
 		// The integer Range excludes its maximum, so any index is valid. The array must not be
 		// empty.
-		int rnd = Random.Range(0, explosions.Length);
+		int explosionIndex = Random.Range(0, explosions.Length);
 		
-		GameObject explosionGo  = Instantiate(explosions[rnd], transform.position, Quaternion.identity) as GameObject;
-		InteractionEffectExplosion expEffect = (InteractionEffectExplosion)explosionGo.GetComponent(typeof(InteractionEffectExplosion));
+		GameObject explosionGo  = Instantiate(explosions[explosionIndex], transform.position, Quaternion.identity) as GameObject;
+		InteractionEffectExplosion explosionEffect = (InteractionEffectExplosion)explosionGo.GetComponent(typeof(InteractionEffectExplosion));
 		
-		if(expEffect != null)
+		if(explosionEffect != null)
 		{
-			expEffect.explosionPower = explosionPower;
+			explosionEffect.explosionPower = explosionPower;
 		}
 	}
 	

@@ -6,19 +6,19 @@ using UnityEngine;
 /// </summary>
 public class MultyTriggerPoint : BaseBehaviour 
 {
-    private Component[] mt;
+    private Component[] mTriggerables;
 
     protected override void Start()
     {
         base.Start();
         // The lookup runs once at start, so components added later never get the calls. This
         // object needs a parent.
-        mt = FindComponentsInParent(typeof(ITriggerable), transform.parent.name);
+        mTriggerables = FindComponentsInParent(typeof(ITriggerable), transform.parent.name);
     }
 
     void OnTriggerEnter(Collider other)
     {
-        foreach (ITriggerable component in mt)
+        foreach (ITriggerable component in mTriggerables)
         {
             component.TriggerPointEnter(gameObject, other);
         }
@@ -26,7 +26,7 @@ public class MultyTriggerPoint : BaseBehaviour
 
     void OnTriggerStay(Collider other)
     {
-        foreach (ITriggerable component in mt)
+        foreach (ITriggerable component in mTriggerables)
             {
                 component.TriggerPointStay(gameObject, other);
             }
@@ -34,7 +34,7 @@ public class MultyTriggerPoint : BaseBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        foreach (ITriggerable component in mt)
+        foreach (ITriggerable component in mTriggerables)
         {
             component.TriggerPointExit(gameObject, other);
         }
@@ -42,7 +42,7 @@ public class MultyTriggerPoint : BaseBehaviour
     
     void OnCollisionEnter(Collision collision)
     {
-        foreach (ITriggerable component in mt)
+        foreach (ITriggerable component in mTriggerables)
         {
             component.TriggerPointOnCollisionEnter(gameObject, collision);
         }
@@ -50,7 +50,7 @@ public class MultyTriggerPoint : BaseBehaviour
 
     void OnCollisionStay(Collision collision)
     {
-        foreach (ITriggerable component in mt)
+        foreach (ITriggerable component in mTriggerables)
         {
             component.TriggerPointOnCollisionStay(gameObject, collision);
         }
@@ -58,7 +58,7 @@ public class MultyTriggerPoint : BaseBehaviour
 
     void OnCollisionExit(Collision collision)
     {
-        foreach (ITriggerable component in mt)
+        foreach (ITriggerable component in mTriggerables)
         {
             component.TriggerPointOnCollisionExit(gameObject, collision);
         }

@@ -30,7 +30,7 @@ public class Walls
     /// <summary>
     /// Returns the number of collected walls.
     /// </summary>
-    public int BatteriesGoCount
+    public int WallsGoCount
     {
         get { return mWalls.Count; }
     }
