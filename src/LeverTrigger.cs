@@ -64,7 +64,7 @@ public class LeverTrigger : BaseBehaviour
 	{
 		// Any non-kinematic rigidbody entering toggles the lever, so every new entry flips it
 		// again.
-		if(((Collider)other.collider).rigidbody != null && !other.collider.rigidbody.isKinematic)
+		if(other.collider.rigidbody != null && !other.collider.rigidbody.isKinematic)
 		{
             Toggle();
         }		

@@ -163,12 +163,12 @@ public class RocketStation : BaseBehaviour {
 			}
 
 			//спрятались, или вышли за пределы видимости, или угол превышен - после задержки вырубаем слежку
-			int layerMask2 = 1 << LayerMask.NameToLayer("LevelCollider");
+			int layerMask = 1 << LayerMask.NameToLayer("LevelCollider");
 
 			// Drops back to Activated if the hero is beyond the alert radius, behind a wall, or
 			// the launcher has swung outside half the angle limit on either side.
 			if(Vector3.Distance(transform.position, AppRoot.Instance.MainHero.position) > mAlertRadius || 
-			   Physics.Linecast (transform.position, AppRoot.Instance.MainHero.position, layerMask2) ||
+			   Physics.Linecast (transform.position, AppRoot.Instance.MainHero.position, layerMask) ||
 			   (mLauncher.transform.localRotation.eulerAngles.z > mAngleLimit / 2 &&
 			 mLauncher.transform.localRotation.eulerAngles.z < 360 - mAngleLimit / 2)){
 

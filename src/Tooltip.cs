@@ -175,7 +175,7 @@ public class Tooltip : BaseBehaviour
         mCurrentTextIndex = 0;
 		// Every line must be non-empty, because its first character is read directly.
 		string text = description[mCurrentTextIndex];
-        mCurrentCharIndex = text[0] - 5;
+        mCurrentCharIndex = text[0] - Constants.SubtitlesASCIIShift;
         State = EState.ShowingText;
 	}
 	#endregion

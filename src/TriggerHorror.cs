@@ -164,7 +164,7 @@ public class TriggerHorror : TriggerBase
 			{
 				if(isOnceFire)
 				{
-					UnityEngine.Object.Destroy(base.gameObject);
+					Destroy(gameObject);
 				}
 			}
 		}

@@ -11,7 +11,7 @@ public class Zoo : BaseBehaviour {
 	protected override void Start() {
 		base.Start ();
 
-		int zooLength = (int)transform.childCount;
+		int zooLength = transform.childCount;
 
 		foreach (Transform fish in artifactFishes) {
 			int fishCount = PlayerPrefs.GetInt(fish.name + " Dead", 0);
