@@ -267,9 +267,7 @@ public class BossDron : CreatureBase
 
     protected bool IsLightNear(Vector3 pos)
     {
-        bool result = false;
-        
-        return result;
+        return false;
     }
 
     protected void LookForKillSomeone()
